@@ -1,0 +1,9 @@
+using System.Net.Http;
+
+namespace Solrevel.Core
+{
+    public interface IHTTPByteContent
+    {
+        FormUrlEncodedContent CreateFormUrlEncodedContent();
+    }
+}

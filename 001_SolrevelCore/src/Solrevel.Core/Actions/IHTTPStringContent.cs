@@ -1,0 +1,10 @@
+using System.Net.Http;
+
+
+namespace Solrevel.Core
+{
+    public interface IHTTPStringContent
+    {
+        StringContent CreateStringContent();
+    }
+}

@@ -1,0 +1,11 @@
+namespace Solrevel.Core
+{
+    public enum AppBuildConfig
+    {
+        Develop,
+        ReleaseDev,
+        ReleaseStage,
+        ReleaseProd,
+        Distribution,
+    }
+}

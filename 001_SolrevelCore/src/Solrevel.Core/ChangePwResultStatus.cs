@@ -1,0 +1,9 @@
+namespace Solrevel.Core
+{
+    public enum ChangePwResultStatus
+    {
+        OK,
+        Failed,
+        Unknown
+    }
+}

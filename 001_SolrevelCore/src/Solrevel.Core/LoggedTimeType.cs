@@ -1,0 +1,9 @@
+namespace Solrevel.Core
+{
+    public enum LoggedTimeType
+    {
+        WorkTime,
+        AbsenceTime,
+        NoTime
+    }
+}

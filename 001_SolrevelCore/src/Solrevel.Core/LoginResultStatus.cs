@@ -1,0 +1,10 @@
+namespace Solrevel.Core
+{
+    public enum LoginResultStatus
+    {
+        OK,
+        ChangePW,
+        Failure,
+        Unknown
+    }
+}

@@ -1,0 +1,10 @@
+namespace Solrevel.Core
+{
+    public enum OrderColorId
+    {
+        OrderColorBlue,
+        OrderColorGreen,
+        OrderColorRed,
+        OrderColorOrange
+    }
+}

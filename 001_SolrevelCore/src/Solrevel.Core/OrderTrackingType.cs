@@ -1,0 +1,9 @@
+namespace Solrevel.Core
+{
+    public enum OrderTrackingType
+    {
+        NoStamp,
+        SingleStamp,
+        MultiStamp
+    }
+}

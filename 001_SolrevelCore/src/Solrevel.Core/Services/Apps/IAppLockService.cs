@@ -1,0 +1,8 @@
+namespace Solrevel.Core
+{
+    public interface IAppLockService
+    {
+        void Initialize();
+        bool ShouldShowLock { get; }
+    }
+}

@@ -1,0 +1,20 @@
+namespace Solrevel.Core
+{
+    public interface IAppVersionService
+    {
+        string CurrentVersionName
+        {
+            get;
+        }
+
+        string CurrentVersionCode
+        {
+            get;
+        }
+
+        string CurrentVersionString
+        {
+            get;
+        }
+    }
+}

@@ -1,0 +1,9 @@
+using System.Threading.Tasks;
+
+namespace Solrevel.Core
+{
+    public interface ICleanupService
+    {
+        Task ResetAllData();
+    }
+}

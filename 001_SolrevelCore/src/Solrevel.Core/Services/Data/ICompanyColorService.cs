@@ -1,0 +1,7 @@
+namespace Solrevel.Core
+{
+    public interface ICompanyColorService
+    {
+        OrderColor GetOrGenerateColorForCompany(Order order);
+    }
+}

@@ -1,0 +1,8 @@
+namespace Solrevel.Core
+{
+    public enum TimeTrackingType
+    {
+        WorkTime,
+        AbsenceTime
+    }
+}

@@ -1,0 +1,8 @@
+namespace Solrevel.Core
+{
+    public enum TrackingStatus
+    {
+        Ok,
+        TooMuchTimeTracked
+    }
+}

@@ -1,0 +1,8 @@
+using QuasaDex.MvvmCross.Core;
+
+namespace Solrevel.Core
+{
+	public class BackgroundViewModel : NMViewModel
+	{
+	}
+}

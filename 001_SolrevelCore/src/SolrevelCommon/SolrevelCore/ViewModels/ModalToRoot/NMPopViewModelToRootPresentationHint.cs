@@ -1,0 +1,8 @@
+using MvvmCross.Core.ViewModels;
+
+namespace Solrevel.Core
+{
+    public class NMPopViewModelToRootPresentationHint: MvxPresentationHint
+    {
+    }
+}

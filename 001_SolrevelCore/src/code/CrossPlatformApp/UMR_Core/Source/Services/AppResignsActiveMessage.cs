@@ -1,0 +1,12 @@
+using MvvmCross.Plugins.Messenger;
+
+namespace Solrevel.Core
+{
+	public class AppResignsActiveMessage : MvxMessage
+	{
+		public AppResignsActiveMessage(object sender) : base(sender)
+		{
+		}
+	} // EndOf class
+
+} // EndOf namespace

@@ -1,0 +1,11 @@
+using MvvmCross.Plugins.Messenger;
+
+namespace Solrevel.Core
+{
+	public class AppActivatedMessage : MvxMessage
+	{
+		public AppActivatedMessage(object sender) : base(sender)
+		{
+		}
+	}
+} // EndOf namespace

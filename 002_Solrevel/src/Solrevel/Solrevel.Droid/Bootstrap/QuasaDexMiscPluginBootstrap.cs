@@ -1,0 +1,8 @@
+using MvvmCross.Platform.Plugins;
+
+namespace Solrevel.Droid.Bootstrap
+{
+    public class QuasaDexMiscPluginBootstrap : MvxPluginBootstrapAction<QuasaDex.Misc.PluginLoader>
+    {
+    }
+}

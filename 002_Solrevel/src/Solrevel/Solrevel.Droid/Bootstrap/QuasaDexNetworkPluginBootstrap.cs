@@ -1,0 +1,9 @@
+using MvvmCross.Platform.Plugins;
+
+namespace Solrevel.Droid.Bootstrap
+{
+    public class QuasaDexNetworkPluginBootstrap 
+        : MvxPluginBootstrapAction<QuasaDex.Network.PluginLoader>
+    {
+    }
+}

@@ -1,0 +1,28 @@
+using System;
+
+using MvvmCross.Platform.Platform;
+
+namespace Solrevel.Droid
+{
+	public class DebugTrace : IMvxTrace
+	{
+		public void Trace(MvxTraceLevel level, string tag, Func<string> message)
+		{
+		}
+
+		public void Trace(MvxTraceLevel level, string tag, string message)
+		{
+		}
+
+		public void Trace(MvxTraceLevel level, string tag, string message, params object[] args)
+		{
+			try
+			{
+			}
+			catch (FormatException)
+			{
+				Trace(MvxTraceLevel.Error, tag, "Exception during trace of {0} {1}", level, message);
+			}
+		}
+	}
+}

@@ -1,0 +1,22 @@
+using MvvmCross.Platform;
+using MvvmCross.Platform.Platform;
+using MvvmCross.Platform.Plugins;
+
+namespace QuasaDex.Security
+{
+	public class PluginLoader
+		: IMvxPluginLoader
+	{
+		public static readonly PluginLoader Instance = new PluginLoader();
+
+        public PluginLoader()
+        {
+        }
+
+        public void EnsureLoaded()
+        {
+			var manager = Mvx.Resolve<IMvxPluginManager>();
+			manager.EnsurePlatformAdaptionLoaded<PluginLoader>();
+		}
+	}
+}

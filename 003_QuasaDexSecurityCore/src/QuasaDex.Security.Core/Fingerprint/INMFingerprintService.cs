@@ -1,0 +1,19 @@
+using System.Threading;
+using System.Threading.Tasks;
+
+namespace QuasaDex.Security.Core.Fingerprint
+{
+	public enum NMFingerprintHardwareState
+	{
+		Unavailable,
+		AvailableButNotUsable,
+		AvailableAndUsable
+	}
+ 
+	public interface INMFingerprintService
+	{
+		NMFingerprintHardwareState FingerprintHardwareState { get; }
+
+		Task<bool> RequestFingerprintAuthorization(string hintText, CancellationToken cancellationToken);
+	}
+}

@@ -1,0 +1,8 @@
+namespace QuasaDex.Misc.Core
+{
+    public enum NMInfoAlertResult
+    {
+        Confirmed,
+        DismissedWithConfirm
+    }
+}

@@ -1,0 +1,17 @@
+using MvvmCross.Platform;
+using MvvmCross.Platform.Plugins;
+
+namespace QuasaDex.MvvmCross
+{
+    public class PluginLoader
+        : IMvxPluginLoader
+    {
+        public static readonly PluginLoader Instance = new PluginLoader();
+
+        public void EnsureLoaded ()
+        {
+            var manager = Mvx.Resolve<IMvxPluginManager> ();
+            manager.EnsurePlatformAdaptionLoaded<PluginLoader> ();
+        }
+    }
+}

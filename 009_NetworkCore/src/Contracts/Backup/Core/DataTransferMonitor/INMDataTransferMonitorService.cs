@@ -1,0 +1,8 @@
+namespace QuasaDex.Network.Core.DataTransferMonitor
+{
+    public interface INMDataTransferMonitorService
+    {
+        void StartDataTransfer();
+        void StopDataTransfer();
+    }
+}
