@@ -8,7 +8,7 @@ namespace QuasaDex.Network
 
         public void EnsureLoaded()
         {
-            MvvmCross.Platform.Mvx.Resolve<IMvxPluginManager>().EnsurePlatformAdaptionLoaded<PluginLoader>();
+            global::MvvmCross.Platform.Mvx.Resolve<IMvxPluginManager>().EnsurePlatformAdaptionLoaded<PluginLoader>();
         }
     }
 }

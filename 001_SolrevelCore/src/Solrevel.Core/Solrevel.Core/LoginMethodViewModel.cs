@@ -36,7 +36,7 @@ namespace Solrevel.Core
 
             var pinText = NMResources.GetString("login_art_view_pin_item_text");
             if (_deviceInfoService.Platform == NMPlatform.iOS 
-                && Mvx.Resolve<INMFingerprintService>().FingerprintHardwareState != NMFingerprintHardwareState.NotAvailable)
+                && Mvx.Resolve<INMFingerprintService>().FingerprintHardwareState != NMFingerprintHardwareState.Unavailable)
             {
                 pinText = NMResources.GetString("login_art_view_pin_and_touchid_item_text");
             }

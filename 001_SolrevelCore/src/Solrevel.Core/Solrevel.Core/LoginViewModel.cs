@@ -200,7 +200,7 @@ namespace Solrevel.Core
             try
             {
                 var loginResult = await _loginDataService.DoLogin(UserName, Password);
-                if (loginResult.Status == LoginResultStatus.Success || loginResult.Status == LoginResultStatus.ChangePW)
+                if (loginResult.Status == LoginResultStatus.OK || loginResult.Status == LoginResultStatus.ChangePW)
                 {
                     // successful user login
                     _loginDataService.UnlockMethod = UnlockMethod.Login;

@@ -26,7 +26,7 @@ namespace Solrevel.Core
 		readonly ICurrentTimeService _currentTimeService;
 		readonly IOutboxService _outboxService;
 		readonly INMReachabilityService _reachabilityService;
-		readonly QuasaDex.Misc.Core.Timer.INMTimerService _timerService;
+		readonly INMTimerService _timerService;
 
 		#endregion
 
@@ -42,7 +42,7 @@ namespace Solrevel.Core
 		#region Initialization
 
 		public TimeTrackingService(IApplicationLifecycleMessageHandler applicationLifecycleMessageHandler, IFileService fileService, ICompanyDataService companyDataService,
-														 ICurrentTimeService currentTimeService, IOutboxService outboxService, INMReachabilityService reachabilityService, QuasaDex.Misc.Core.Timer.INMTimerService timerService)
+														 ICurrentTimeService currentTimeService, IOutboxService outboxService, INMReachabilityService reachabilityService, INMTimerService timerService)
 		{
 			_applicationLifecycleMessageHandler = applicationLifecycleMessageHandler;
 			_fileService = fileService;

@@ -24,5 +24,11 @@ namespace QuasaDex.Misc.Core
         {
             get; private set;
         }
+
+        public int SelectedIndex
+        {
+            get { return SelectedOption; }
+            set { SelectedOption = value; }
+        }
     }
 }

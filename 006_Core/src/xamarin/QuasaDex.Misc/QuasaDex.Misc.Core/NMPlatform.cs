@@ -3,6 +3,6 @@ namespace QuasaDex.Misc.Core
     public enum NMPlatform
     {
         iOS,
-        Droid
+        Android
     }
 }

@@ -173,7 +173,7 @@ namespace Solrevel.Core
 
 		void HandleChangePasswordResponse(ChangePwResultJSON changePwResult)
 		{
-			if (changePwResult.Status == ChangePwResultStatus.Success)
+			if (changePwResult.Status == ChangePwResultStatus.OK)
 			{
 				if (_isInitialPasswordChange)
 				{

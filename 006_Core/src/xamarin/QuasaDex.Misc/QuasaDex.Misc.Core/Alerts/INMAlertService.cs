@@ -9,8 +9,11 @@ namespace QuasaDex.Misc.Core.Alerts
         void ShowInfoAlert(string title, string message, string buttonText = "OK",
                            Action onConfirm = null, Action onDismissedWithConfirm = null);
 		void ShowConfirmationAlert(string title, string message, string buttonTextConfirm, string buttonTextDecline,
-		                   	       Action onConfirm, Action onDecline,
+		                   	       Action onConfirm, Action onDecline = null,
                                    Action onDismissedWithConfirm = null, Action onDismissedWithDecline = null);
+        void ShowConfirmationAlert(string title, string message, string positiveButtonTitle, Action positiveAction,
+                                   string negativeButtonTitle, Action negativeAction = null)
+            => ShowConfirmationAlert(title, message, positiveButtonTitle, negativeButtonTitle, positiveAction, negativeAction);
 		void ShowMultiOptionAlert(string title, string[] buttonTexts, string buttonTextDecline,
 		                          Action<int> onConfirm, Action onDecline,
                                   Action<int> onDismissedWithConfirm = null, Action onDismissedWithDecline = null);

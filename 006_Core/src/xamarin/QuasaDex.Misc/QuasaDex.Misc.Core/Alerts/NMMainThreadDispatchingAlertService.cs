@@ -5,7 +5,7 @@ using System;
 
 namespace QuasaDex.Misc.Core.Alerts
 {
-    public abstract class NMMainThreadDispatchingAlertService : NMAbstractAlertService
+    public abstract class NMMainThreadDispatchingAlertService : QuasaDex.Misc.Core.NMAbstractAlertService
     {
         public NMMainThreadDispatchingAlertService()
         {

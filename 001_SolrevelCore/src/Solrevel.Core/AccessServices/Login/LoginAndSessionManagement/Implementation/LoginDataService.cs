@@ -1,7 +1,6 @@
 using System;
 using System.Text;
 using System.Threading.Tasks;
-using Solrevel.Core.Framework;
 using MvvmCross.Platform;
 using QuasaDex.Data.Core.UserPreferences;
 
@@ -139,7 +138,7 @@ namespace Solrevel.Core
 
         public UnlockMethod UnlockMethod
         {
-            get { return (UnlockMethod) _userPreferencesService.GetInt(UnlockMethodKey, (int) UnlockMethod.None); }
+            get { return (UnlockMethod) _userPreferencesService.GetInt(UnlockMethodKey, (int) UnlockMethod.Login); }
             set { _userPreferencesService.PutInt(UnlockMethodKey, (int) value); }
         }
 

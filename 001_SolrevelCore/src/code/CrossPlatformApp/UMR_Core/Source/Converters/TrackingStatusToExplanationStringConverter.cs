@@ -11,7 +11,7 @@ namespace Solrevel.Core
 		{
 			switch (value)
 			{
-				case TrackingStatus.Undefined: return string.Empty;
+				case TrackingStatus.Ok: return string.Empty;
 				case TrackingStatus.TooMuchTimeTracked: return NMResources.GetString("time_tracking_view_tracking_status_too_much_time_tracked_explanation");
 				default: return string.Format("Unknown TrackingStatus: {0}", value);
 			}

@@ -1,0 +1,6 @@
+namespace QuasaDex.Network.Core.Http
+{
+    public interface INMDefaultHttpClientFactory : INMHttpClientFactory
+    {
+    }
+}

@@ -1,0 +1,9 @@
+using MvvmCross.Platform.UI;
+
+namespace QuasaDex.Resources.Core.Color
+{
+	public interface INMColorService
+	{
+		MvxColor GetColor(string key);
+	}
+}

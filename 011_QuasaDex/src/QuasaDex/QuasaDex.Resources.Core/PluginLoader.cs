@@ -1,0 +1,16 @@
+using MvvmCross.Platform;
+using MvvmCross.Platform.Plugins;
+
+namespace QuasaDex.Resources
+{
+	public class PluginLoader : IMvxPluginLoader
+	{
+		public static readonly PluginLoader Instance = new PluginLoader();
+
+		public void EnsureLoaded()
+		{
+			var manager = Mvx.Resolve<IMvxPluginManager>();
+			manager.EnsurePlatformAdaptionLoaded<PluginLoader>();
+		}
+	}
+}
