@@ -3,6 +3,7 @@ namespace Solrevel.Core
     public enum TextInputType
     {
         Default,
-        EmailAddress
+        EmailAddress,
+        Digit
     }
 }

@@ -187,6 +187,8 @@ namespace Solrevel.Droid
 			public const int time_tracking_edit_view_from_label_text = 2131230876;
 			public const int time_tracking_edit_view_from_placeholder_text = 2131230877;
 			public const int time_tracking_edit_view_hours_abbreviation = 2131230874;
+			public const int time_tracking_edit_view_max_absence_warning = 2131230924;
+			public const int time_tracking_edit_view_max_break_warning = 2131230925;
 			public const int time_tracking_edit_view_minutes_abbreviation = 2131230875;
 			public const int time_tracking_edit_view_save_button_text = 2131230869;
 			public const int time_tracking_edit_view_stamped_label_text = 2131230882;
@@ -219,6 +221,51 @@ namespace Solrevel.Droid
 			private String()
 			{
 			}
+		}
+
+		public partial class Color
+		{
+			public const int Settings_View_White_Jogging = 2131099648;
+			public const int Solrevel_White = 2131099649;
+			public const int black = 2131099650;
+			public const int solrevelWhite = 2131099651;
+			public const int dark_blue = 2131099652;
+			public const int gray = 2131099653;
+			public const int light_gray = 2131099654;
+			public const int light_red = 2131099655;
+			public const int medium_blue = 2131099656;
+			public const int red = 2131099657;
+			public const int white = 2131099658;
+		}
+
+		public partial class Drawable
+		{
+			public const int OrderListBlueStart = 2130837504;
+			public const int OrderListBlueStop = 2130837505;
+			public const int OrderListGreenStart = 2130837506;
+			public const int OrderListGreenStop = 2130837507;
+			public const int OrderListRedStart = 2130837508;
+			public const int OrderListRedStop = 2130837509;
+			public const int OrderListYellowStart = 2130837510;
+			public const int OrderListYellowStop = 2130837511;
+			public const int selected_date_item = 2130837512;
+			public const int selected_item = 2130837513;
+			public const int unselected_date_item = 2130837514;
+			public const int ic_startblue = 2130837515;
+			public const int ic_status_checkmark_blue = 2130837516;
+			public const int ic_status_checkmark_green_dark = 2130837517;
+			public const int ic_status_checkmark_grey = 2130837518;
+			public const int ic_status_checkmark_orange = 2130837519;
+			public const int ic_status_checkmark_red = 2130837520;
+			public const int ic_status_checkmark_yellow = 2130837521;
+			public const int ic_status_cross_orange = 2130837522;
+			public const int ic_status_cross_red = 2130837523;
+			public const int ic_stopblue = 2130837524;
+		}
+
+		public partial class Style
+		{
+			public const int Solrevel_Theme_Dialog = 2131623936;
 		}
 	}
 }

@@ -919,6 +919,114 @@ namespace Solrevel.Droid {
 			// aapt resource value: 0x7f07002f
 			public const int wrap_content = 2131165231;
 			
+			// aapt resource value: 0x7f07012f
+			public const int Change_Password_Repeat_Input = 2131165487;
+			
+			// aapt resource value: 0x7f070130
+			public const int Change_Password_Title_Label = 2131165488;
+			
+			// aapt resource value: 0x7f070131
+			public const int ImgToolbar_Back = 2131165489;
+			
+			// aapt resource value: 0x7f070132
+			public const int Main_Toolbar = 2131165490;
+			
+			// aapt resource value: 0x7f070133
+			public const int MenuLogout = 2131165491;
+			
+			// aapt resource value: 0x7f070134
+			public const int TxtMessage = 2131165492;
+			
+			// aapt resource value: 0x7f070135
+			public const int TxtTitle = 2131165493;
+			
+			// aapt resource value: 0x7f070136
+			public const int TxtToolbar_Title = 2131165494;
+			
+			// aapt resource value: 0x7f070137
+			public const int abscence_time = 2131165495;
+			
+			// aapt resource value: 0x7f070138
+			public const int abscencetime_comment = 2131165496;
+			
+			// aapt resource value: 0x7f070139
+			public const int absence_type_spinner = 2131165497;
+			
+			// aapt resource value: 0x7f07013a
+			public const int break_duration_30m = 2131165498;
+			
+			// aapt resource value: 0x7f07013b
+			public const int break_duration_45m = 2131165499;
+			
+			// aapt resource value: 0x7f07013c
+			public const int break_duration_60m = 2131165500;
+			
+			// aapt resource value: 0x7f07013d
+			public const int break_time = 2131165501;
+			
+			// aapt resource value: 0x7f07013e
+			public const int break_time_label = 2131165502;
+			
+			// aapt resource value: 0x7f07013f
+			public const int calendar_view = 2131165503;
+			
+			// aapt resource value: 0x7f070140
+			public const int edittext = 2131165504;
+			
+			// aapt resource value: 0x7f070141
+			public const int fallback_text = 2131165505;
+			
+			// aapt resource value: 0x7f070142
+			public const int horizontal_dateTime_day = 2131165506;
+			
+			// aapt resource value: 0x7f070143
+			public const int horizontal_dateTime_dayOfWeek = 2131165507;
+			
+			// aapt resource value: 0x7f070144
+			public const int navigation_icon = 2131165508;
+			
+			// aapt resource value: 0x7f070145
+			public const int save_button = 2131165509;
+			
+			// aapt resource value: 0x7f070146
+			public const int testingToolbar = 2131165510;
+			
+			// aapt resource value: 0x7f070147
+			public const int time_detail_list_view = 2131165511;
+			
+			// aapt resource value: 0x7f070148
+			public const int toolbarSettingsButton = 2131165512;
+			
+			// aapt resource value: 0x7f070149
+			public const int toolbarTodayDateIcon = 2131165513;
+			
+			// aapt resource value: 0x7f07014a
+			public const int viewPager = 2131165514;
+			
+			// aapt resource value: 0x7f07014b
+			public const int work_time_from = 2131165515;
+			
+			// aapt resource value: 0x7f07014c
+			public const int work_time_from_label = 2131165516;
+			
+			// aapt resource value: 0x7f07014d
+			public const int work_time_gestempelt = 2131165517;
+			
+			// aapt resource value: 0x7f07014e
+			public const int work_time_gestempelt_label = 2131165518;
+			
+			// aapt resource value: 0x7f07014f
+			public const int work_time_till = 2131165519;
+			
+			// aapt resource value: 0x7f070150
+			public const int work_time_till_label = 2131165520;
+			
+			// aapt resource value: 0x7f070151
+			public const int work_time_total = 2131165521;
+			
+			// aapt resource value: 0x7f070152
+			public const int worktime_comment = 2131165522;
+			
 			static Id() {
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
 			}
@@ -1253,6 +1361,27 @@ namespace Solrevel.Droid {
 			
 			// aapt resource value: 0x7f030053
 			public const int WorkTimeView = 2130903123;
+			
+			// aapt resource value: 0x7f030054
+			public const int ChangePasswordViewLayout = 2130903124;
+			
+			// aapt resource value: 0x7f030055
+			public const int HorizontalListViewItemLayout = 2130903125;
+			
+			// aapt resource value: 0x7f030056
+			public const int SettingsViewLayout = 2130903126;
+			
+			// aapt resource value: 0x7f030057
+			public const int TextInputAlertView = 2130903127;
+			
+			// aapt resource value: 0x7f030058
+			public const int time_tracking_edit_view_abscencetime = 2130903128;
+			
+			// aapt resource value: 0x7f030059
+			public const int time_tracking_edit_view_worktime = 2130903129;
+			
+			// aapt resource value: 0x7f03005a
+			public const int time_tracking_view = 2130903130;
 			
 			static Layout() {
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();

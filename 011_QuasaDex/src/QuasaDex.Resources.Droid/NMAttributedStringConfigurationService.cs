@@ -11,4 +11,12 @@ namespace QuasaDex.Resources.Droid
 	{
 		CharacterStyle GetFormattedStringForComponent(NMFormattedStringComponent component);
 	}
+
+	public class NMAttributedStringConfigurationService : INMAttributedStringConfigurationService
+	{
+		public CharacterStyle GetFormattedStringForComponent(NMFormattedStringComponent component)
+		{
+			return new StyleSpan(component.IsBold ? TypefaceStyle.Bold : TypefaceStyle.Normal);
+		}
+	}
 }

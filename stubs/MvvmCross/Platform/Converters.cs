@@ -38,7 +38,12 @@ namespace MvvmCross.Platform.Converters
         IMvxValueConverter Find(string converterName);
     }
 
-    public class MvxValueConverterRegistry : IMvxValueConverterLookup
+    public interface IMvxValueConverterRegistry
+    {
+        void AddOrOverwrite(string name, IMvxValueConverter converter);
+    }
+
+    public class MvxValueConverterRegistry : IMvxValueConverterLookup, IMvxValueConverterRegistry
     {
         readonly Dictionary<string, IMvxValueConverter> _converters = new Dictionary<string, IMvxValueConverter>();
 

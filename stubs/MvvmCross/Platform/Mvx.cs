@@ -152,10 +152,14 @@ namespace MvvmCross.Platform
         public static void TaggedTrace(string tag, string format, params object[] args) => TaggedTrace(MvxTraceLevel.Diagnostic, tag, format, args);
         public static void TaggedError(string tag, string format, params object[] args) => TaggedTrace(MvxTraceLevel.Error, tag, format, args);
 
+        /// <summary>Where the environment variable MVX_LOG is set, traces also go to standard error (the phone's log).</summary>
+        static readonly bool LogToStandardError = Environment.GetEnvironmentVariable("MVX_LOG") != null;
+
         static void TaggedTrace(MvxTraceLevel level, string tag, string format, object[] args)
         {
             try
             {
+                if (LogToStandardError) Console.Error.WriteLine($"{level} {tag}: " + (args.Length == 0 ? format : string.Format(format, args)));
                 if (TryResolve(typeof(IMvxTrace), out object trace))
                     ((IMvxTrace)trace).Trace(level, tag, format, args);
             }

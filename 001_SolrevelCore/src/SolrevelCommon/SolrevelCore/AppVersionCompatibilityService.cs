@@ -1,4 +1,5 @@
 using QuasaDex.Data.Core.UserPreferences;
+using QuasaDex.Misc.Core.Version;
 using MvvmCross.Core.ViewModels;
 
 namespace Solrevel.Core
@@ -8,10 +9,10 @@ namespace Solrevel.Core
         private const string IncompatibleAppVersionKey = "IncompatibleAppVersionKey";
         private const string CurrentVersionKey = "CurrentAppVersionKey";
 
-        private readonly IAppVersionService _appVersionService;
+        private readonly INMVersionService _appVersionService;
         private readonly INMUserPreferencesService _userPreferencesService;
 
-        public AppVersionCompatibilityService(IAppVersionService appVersionService, INMUserPreferencesService userPreferencesService)
+        public AppVersionCompatibilityService(INMVersionService appVersionService, INMUserPreferencesService userPreferencesService)
         {
             _appVersionService = appVersionService;
             _userPreferencesService = userPreferencesService;

@@ -9,7 +9,6 @@ using MvvmCross.Binding.Droid.BindingContext;
 using Toolbar = Android.Support.V7.Widget.Toolbar;
 using Solrevel.Core;
 using QuasaDex.MvvmCross.Droid;
-using QuasaDex.MvvmCross.Core.View;
 
 namespace Solrevel.Droid
 {

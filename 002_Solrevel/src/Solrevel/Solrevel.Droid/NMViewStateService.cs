@@ -4,7 +4,6 @@ using MvvmCross.Core.ViewModels;
 using MvvmCross.Core.Views;
 using MvvmCross.Platform;
 using MvvmCross.Platform.Droid.Platform;
-using QuasaDex.MvvmCross.Core.View;
 using QuasaDex.MvvmCross.Droid;
 
 namespace Solrevel.Droid

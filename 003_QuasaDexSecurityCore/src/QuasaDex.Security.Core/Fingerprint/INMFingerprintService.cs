@@ -7,7 +7,10 @@ namespace QuasaDex.Security.Core.Fingerprint
 	{
 		Unavailable,
 		AvailableButNotUsable,
-		AvailableAndUsable
+		AvailableAndUsable,
+		NotSupported = Unavailable,
+		NotReady = AvailableButNotUsable,
+		Ready = AvailableAndUsable
 	}
  
 	public interface INMFingerprintService

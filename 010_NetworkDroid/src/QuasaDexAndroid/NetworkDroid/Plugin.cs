@@ -13,7 +13,7 @@ namespace QuasaDex.Network.Droid
     {
         public void Load()
         {
-            var androidGlobals = Mvx.Resolve<MvvmCross.Platform.Droid.IMvxAndroidGlobals>();
+            var androidGlobals = Mvx.Resolve<global::MvvmCross.Platform.Droid.IMvxAndroidGlobals>();
 
             Mvx.RegisterType<INMDefaultHttpClientFactory, NMDefaultHttpClientFactory>();
             Mvx.LazyConstructAndRegisterSingleton<INMHttpClientPool, NMHttpClientPool>();

@@ -11,7 +11,7 @@ namespace QuasaDex.Resources.Droid
 		{
 			get { return Mvx.Resolve<IMvxAndroidGlobals>().ApplicationContext; }
 		}
-		protected Resources Resources
+		protected Android.Content.Res.Resources Resources
 		{
 			get { return Context.Resources; }
 		}

@@ -18,6 +18,7 @@ namespace QuasaDex.Resources.Droid
 			Mvx.LazyConstructAndRegisterSingleton<INMLocaleService, NMLocaleService>();
 			Mvx.LazyConstructAndRegisterSingleton<INMStringsService, NMStringsService>();
 			Mvx.LazyConstructAndRegisterSingleton<INMAttributedStringService, NMAttributedStringService>();
+			Mvx.LazyConstructAndRegisterSingleton<INMAttributedStringConfigurationService, NMAttributedStringConfigurationService>();
 			Mvx.LazyConstructAndRegisterSingleton<INMFormattedStringComponentsService, NMFormattedStringComponentsService>();
 
 			Mvx.CallbackWhenRegistered<IMvxTargetBindingFactoryRegistry>(RegisterDefaultBindings);

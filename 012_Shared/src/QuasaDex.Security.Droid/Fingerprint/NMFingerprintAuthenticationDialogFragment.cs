@@ -7,8 +7,6 @@ using Android.Runtime;
 using Android.Views;
 using Android.Widget;
 using Android.Support.V4.App;
-using Android.Support.V4.Content.Res;
-using Android.Support.V4.Graphics.Drawable;
 using QuasaDex.Misc.Core.Logging;
 
 namespace QuasaDex.Security.Droid.Fingerprint

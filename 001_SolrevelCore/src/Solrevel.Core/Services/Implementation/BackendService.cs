@@ -4,6 +4,7 @@ using System.Net.Http.Headers;
 using System.Threading.Tasks;
 using Newtonsoft.Json;
 using QuasaDex.Data.Core.UserPreferences;
+using QuasaDex.Misc.Core.Version;
 using QuasaDex.Network.Core.Http;
 
 namespace Solrevel.Core
@@ -19,18 +20,18 @@ namespace Solrevel.Core
 
         private readonly INMHttpClientPool _httpClientPool;
         private readonly IConfigurationService _configurationService;
-        private readonly IAppVersionService _appVersionService;
+        private readonly INMVersionService _versionService;
         private readonly INMUserPreferencesService _userPreferencesService;
 
         public BackendService(
             INMHttpClientPool httpClientPool,
             IConfigurationService configurationService,
-            IAppVersionService appVersionService,
+            INMVersionService versionService,
             INMUserPreferencesService userPreferencesService)
         {
             _httpClientPool = httpClientPool;
             _configurationService = configurationService;
-            _appVersionService = appVersionService;
+            _versionService = versionService;
             _userPreferencesService = userPreferencesService;
         }
 
@@ -83,7 +84,7 @@ namespace Solrevel.Core
         private async Task<T> Send<T>(HttpMethod method, string path, IHTTPByteContent content, HttpStatusCode? alsoExpectedStatusCode = null)
         {
             string sessionId = _userPreferencesService.GetString(LoginDataService.SessionIdKey);
-            string appVersion = _appVersionService.CurrentVersionName;
+            string appVersion = _versionService.CurrentVersionName;
 
             var request = new HttpRequestMessage(method, _configurationService.BaseUrl.TrimEnd('/') + "/" + path);
             request.Headers.Add(AppVersionHeader, appVersion);

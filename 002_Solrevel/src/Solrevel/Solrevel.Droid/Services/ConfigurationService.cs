@@ -4,6 +4,6 @@ namespace Solrevel.Droid
 {
     public class ConfigurationService : AbstractConfigurationService
     {
-        public override AppBuildConfig BuildConfig => AppBuildConfig.Release;
+        public override AppBuildConfig BuildConfig => AppBuildConfig.ReleaseProd;
     }
 }

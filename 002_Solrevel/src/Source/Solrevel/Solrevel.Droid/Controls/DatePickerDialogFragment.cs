@@ -5,7 +5,6 @@ using Android.Util;
 
 using Android.Support.V4.App;
 using Android.Widget;
-using MvvmCross.Platform.WeakSubscription;
 
 namespace Solrevel.Droid
 {

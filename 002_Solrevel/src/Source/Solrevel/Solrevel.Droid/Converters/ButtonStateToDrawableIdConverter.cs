@@ -13,7 +13,7 @@ namespace Solrevel.Droid
 		{
 			bool isStop = IsValidParameter(parameter) ? IsStopParameter(parameter) : value.Item2; // check if parameter is valid first
 
-			if (value.Item1.Id == OrderColorId.Green)
+			if (value.Item1.Id == OrderColorId.OrderColorGreen)
 			{
 				if (isStop) 
 				{
@@ -21,7 +21,7 @@ namespace Solrevel.Droid
 				}
 				return Resource.Drawable.OrderListGreenStart;
 			} 
-			else if (value.Item1.Id == OrderColorId.Yellow)
+			else if (value.Item1.Id == OrderColorId.OrderColorOrange)
 			{
 				if (isStop)
 				{
@@ -29,7 +29,7 @@ namespace Solrevel.Droid
 				}
 				return Resource.Drawable.OrderListYellowStart;
 			} 
-			else if (value.Item1.Id == OrderColorId.Blue)
+			else if (value.Item1.Id == OrderColorId.OrderColorBlue)
 			{
 				if (isStop)
 				{
@@ -37,7 +37,7 @@ namespace Solrevel.Droid
 				}
 				return Resource.Drawable.OrderListBlueStart;
 			} 
-			else if (value.Item1.Id == OrderColorId.Red)
+			else if (value.Item1.Id == OrderColorId.OrderColorRed)
 			{
 				if (isStop)
 				{

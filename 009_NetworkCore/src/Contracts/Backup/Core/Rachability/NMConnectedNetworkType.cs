@@ -4,6 +4,9 @@ namespace QuasaDex.Network.Core.Reachability
     {
         None,
         Wifi,
-        Mobile
+        Mobile,
+        Unknown = None,
+        WiFi = Wifi,
+        LTE = Mobile
     }
 }

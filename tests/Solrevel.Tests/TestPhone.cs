@@ -1,0 +1,55 @@
+using System.Net;
+using System.Net.Sockets;
+using System.Text.Json.Nodes;
+using TimeNet.Backend;
+using TimeNet.Device;
+
+namespace Solrevel.Tests;
+
+/// <summary>A phone with the app installed, and the backend replacement on a free port of this machine.</summary>
+sealed class TestPhone : IDisposable
+{
+    readonly string _folder = Directory.CreateTempSubdirectory("timenet-").FullName;
+
+    public TestPhone(Action<JsonObject> changeBackendData = null)
+    {
+        var data = JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "backend-data.json"))).AsObject();
+        changeBackendData?.Invoke(data);
+        string dataPath = Path.Combine(_folder, "backend-data.json");
+        File.WriteAllText(dataPath, data.ToJsonString());
+        Backend = BackendServer.Start(FreePort(), dataPath);
+        Environment.SetEnvironmentVariable("TIMENET_BACKEND_URL", Backend.Url);
+        Device = new AndroidDevice(Path.Combine(_folder, "phone"));
+    }
+
+    public BackendServer Backend { get; }
+    public AndroidDevice Device { get; }
+
+    public string Start() => Device.Start();
+
+    public string Do(string command) => Device.Do(command);
+
+    public string LogIn(string user, string password)
+    {
+        Do("type userEditText " + user);
+        Do("type passwordEditText " + password);
+        return Do("tap loginButton");
+    }
+
+    static int FreePort()
+    {
+        var listener = new TcpListener(IPAddress.Loopback, 0);
+        listener.Start();
+        int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+        listener.Stop();
+        return port;
+    }
+
+    public void Dispose()
+    {
+        Device.Dispose();
+        Backend.DisposeAsync().AsTask().Wait();
+        Environment.SetEnvironmentVariable("TIMENET_BACKEND_URL", null);
+        Directory.Delete(_folder, true);
+    }
+}
