@@ -31,6 +31,8 @@ namespace Android.Support.V4.App
         public bool IsDetached { get; internal set; }
         public bool IsVisible => IsAdded && !IsHidden && View != null && View.Parent != null && !View.Offscreen;
 
+        public string GetString(int resId) => Resources.GetString(resId);
+
         public virtual void OnAttach(Context context) { }
         public virtual void OnCreate(Bundle savedInstanceState) { }
         public virtual global::Android.Views.View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState) => null;

@@ -54,6 +54,8 @@ namespace Android.OS
             _thread = new Thread(() =>
             {
                 _threadLooper = this;
+                System.Globalization.CultureInfo.CurrentCulture = System.Globalization.CultureInfo.DefaultThreadCurrentCulture ?? System.Globalization.CultureInfo.CurrentCulture;
+                System.Globalization.CultureInfo.CurrentUICulture = System.Globalization.CultureInfo.DefaultThreadCurrentUICulture ?? System.Globalization.CultureInfo.CurrentUICulture;
                 SynchronizationContext.SetSynchronizationContext(new LooperSynchronizationContext(this));
                 started.Set();
                 Loop();

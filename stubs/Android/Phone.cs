@@ -3,6 +3,7 @@
 // apps. The device program (stubs/AndroidDevice) sets it up and drives it; the Android classes read it.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -20,6 +21,9 @@ namespace Android.StandIn
         public static App.Application Application { get; internal set; }
         public static ActivityManager Activities { get; private set; }
 
+        /// <summary>The phone's language: German (Germany), as Java.Util.Locale.Default.</summary>
+        public static CultureInfo Language { get; } = new CultureInfo("de-DE");
+
         public static bool IsOnline { get; private set; } = true;
         public static bool FingerprintHardware { get; set; }
         public static bool FingerprintEnrolled { get; set; }
@@ -36,6 +40,7 @@ namespace Android.StandIn
             Package = package;
             DataFolder = dataFolder;
             Directory.CreateDirectory(dataFolder);
+            CultureInfo.DefaultThreadCurrentCulture = CultureInfo.DefaultThreadCurrentUICulture = Language;
             NetworkChanged = null;
             FingerprintTouched = null;
             Crashes.Clear();

@@ -22,8 +22,8 @@ public sealed class AndroidDevice : IDisposable
 {
     static readonly string[] Commands =
     {
-        "type <id> <text>", "tap <id>", "tapitem <id> <n>", "select <id> <n>", "enter <id>", "time <id> <hh:mm>",
-        "button <text>", "back", "home", "resume", "offline", "online", "finger ok|fail", "runjobs", "wait <ms>", "start", "quit"
+        "type <id> <text>", "tap <id> [n]", "tapitem <id> <n>", "select <id> <n>", "enter <id>", "time <id> <hh:mm>",
+        "button <text>", "back", "home", "resume", "offline", "online", "fingerprint on|off", "finger ok|fail", "runjobs", "wait <ms>", "start", "quit"
     };
 
     readonly string _dataFolder;
@@ -83,6 +83,9 @@ public sealed class AndroidDevice : IDisposable
             case "quit": Quit(); return "(app ended)";
             case "offline": Phone.SetOnline(false); break;
             case "online": Phone.SetOnline(true); break;
+            case "fingerprint":
+                Phone.FingerprintHardware = Phone.FingerprintEnrolled = argument == "on";
+                break;
             case "finger":
                 if (!Phone.TouchFingerprint(argument == "ok")) failure = "nothing listens to the fingerprint sensor";
                 break;
@@ -115,7 +118,7 @@ public sealed class AndroidDevice : IDisposable
                 return null;
         }
 
-        var view = FindView(parts[0]);
+        var view = FindView(parts[0], verb == "tap" && parts.Length > 1 ? int.Parse(parts[1]) : 0);
         if (view == null) return $"no view '{parts[0]}' on the screen";
         if (!view.Enabled) return $"'{parts[0]}' is disabled";
         switch (verb)
@@ -150,13 +153,14 @@ public sealed class AndroidDevice : IDisposable
 
     static Dialog TopDialog => Phone.Activities?.Top?.Dialogs.LastOrDefault();
 
-    View FindView(string name)
+    /// <summary>The view of that id on the screen (the n-th of them, in a list), in the open dialog first.</summary>
+    View FindView(string name, int index = 0)
     {
         int id = _package.GetIdentifier(name, "id");
         var roots = new List<View>();
         if (TopDialog?.ContentView is View dialogView) roots.Add(dialogView);
         if (Phone.Activities?.Top?.ContentView is View content) roots.Add(content);
-        return roots.SelectMany(Descendants).FirstOrDefault(v => (id != 0 && v.Id == id) || (id == 0 && v is TimePicker && name == "time_picker"));
+        return roots.SelectMany(Descendants).Where(v => (id != 0 && v.Id == id) || (id == 0 && v is TimePicker && name == "time_picker")).ElementAtOrDefault(index);
     }
 
     static IEnumerable<View> Descendants(View view)
@@ -252,7 +256,11 @@ public sealed class AndroidDevice : IDisposable
         {
             var group = (ViewGroup)view;
             for (int i = 0; i < group.ChildCount; i++)
-                text.AppendLine($"{indent}  [{i}] {string.Join(" | ", Texts(group.GetChildAt(i)))}");
+            {
+                var item = group.GetChildAt(i);
+                string background = item.Background?.Name == null ? "" : $" <{item.Background.Name}>";
+                text.AppendLine($"{indent}  [{i}] {string.Join(" | ", Texts(item))}{background}");
+            }
             if (view is Spinner spinner) text.AppendLine($"{indent}  choices: " + string.Join(" | ", spinner.DropDownViews.Select(v => string.Join(" ", Texts(v)))));
             return;
         }

@@ -1027,6 +1027,12 @@ namespace Solrevel.Droid {
 			// aapt resource value: 0x7f070152
 			public const int worktime_comment = 2131165522;
 			
+			// aapt resource value: 0x7f070153
+			public const int projectTextBox = 2131165523;
+			
+			// aapt resource value: 0x7f070154
+			public const int statusTextBox = 2131165524;
+			
 			static Id() {
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
 			}

@@ -43,7 +43,7 @@ namespace Solrevel.Core
 
             items.Add(new UnlockMethodListItem(pinText, _loginDataService.UnlockMethod == UnlockMethod.PIN, (UnlockMethodListItem selectItem) => 
             {
-                ShowViewModel<AppUnlockViewModel>(new { mode = AppUnlockViewModel.AppUnlockMode.CreatePinMode }, null, MvxRequestedBy.UserAction);
+                ShowViewModel<AppUnlockViewModel>(new { unlockMode = AppUnlockViewModel.AppUnlockMode.CreatePinMode }, null, MvxRequestedBy.UserAction);
             }, ""));
 
             items.Add(new UnlockMethodListItem(NMResources.GetString("login_art_view_username_item_text"), _loginDataService.UnlockMethod == UnlockMethod.Login, (UnlockMethodListItem selectItem) =>

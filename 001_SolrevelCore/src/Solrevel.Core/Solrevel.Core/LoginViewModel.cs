@@ -211,7 +211,7 @@ namespace Solrevel.Core
                         // ToS already accepted
                         if (forcePasswordChange)
                         {
-                            ShowViewModel<ChangePasswordViewModel>(new { forcePasswordChange = true });
+                            ShowViewModel<ChangePasswordViewModel>(new { initialPasswordChange = true });
                         }
                         else
                         {
@@ -221,7 +221,7 @@ namespace Solrevel.Core
                             }
                             else
                             {
-                                ShowViewModel<AppUnlockViewModel>(new { mode = AppUnlockViewModel.AppUnlockMode.CreatePinMode }, null, MvxRequestedBy.UserAction);
+                                ShowViewModel<AppUnlockViewModel>(new { unlockMode = AppUnlockViewModel.AppUnlockMode.CreatePinMode }, null, MvxRequestedBy.UserAction);
                             }
                         }
                     }

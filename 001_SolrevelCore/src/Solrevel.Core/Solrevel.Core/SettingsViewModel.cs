@@ -36,7 +36,7 @@ namespace Solrevel.Core
 
             items.Add(new SettingsListItem(NMResources.GetString("settings_view_login_art_item_text"), () =>
             {
-                ShowViewModel<AppUnlockViewModel>(new { mode = AppUnlockViewModel.AppUnlockMode.CreatePinMode }, null, MvxRequestedBy.UserAction);
+                ShowViewModel<AppUnlockViewModel>(new { unlockMode = AppUnlockViewModel.AppUnlockMode.CreatePinMode }, null, MvxRequestedBy.UserAction);
             }));
 
             items.Add(new SettingsListItem(NMResources.GetString("settings_view_change_password_item_text"), () =>

@@ -84,7 +84,7 @@ namespace Solrevel.Core
                     _loginDataService.AcceptTermsOfUseForLoggedInUser(true);
                     if (_forcePasswordChange)
                     {
-                        ShowViewModel<ChangePasswordViewModel>(new { forcePasswordChange = true });
+                        ShowViewModel<ChangePasswordViewModel>(new { initialPasswordChange = true });
                     }
                     else
                     {
@@ -94,7 +94,7 @@ namespace Solrevel.Core
                         }
                         else
                         {
-                            ShowViewModel<AppUnlockViewModel>(new { mode = AppUnlockViewModel.AppUnlockMode.CreatePinMode }, null, MvxRequestedBy.UserAction);
+                            ShowViewModel<AppUnlockViewModel>(new { unlockMode = AppUnlockViewModel.AppUnlockMode.CreatePinMode }, null, MvxRequestedBy.UserAction);
                         }
                     }
                 });
