@@ -375,17 +375,17 @@ namespace Solrevel.Core
                     if (order.IsFutureOrder && _companyDataService.IsAbsenceTimeEditingAllowed)
                     {
                         ShowViewModel<TimeTrackingEditViewModel>(
-                            new { orderId = order.OrderId, orderDayDate = order.OrderDayDate, isAbsenceEdit = true });
+                            new { orderId = order.OrderId, date = order.OrderDayDate, allowAbsenceTimesOnly = true });
                     }
                     else if (!order.IsFutureOrder && order.CanEdit)
                     {
                         ShowViewModel<TimeTrackingEditViewModel>(
-                            new { orderId = order.OrderId, orderDayDate = order.OrderDayDate });
+                            new { orderId = order.OrderId, date = order.OrderDayDate });
                     }
                     else if (!order.IsFutureOrder && order.CanView)
                     {
                         ShowViewModel<TimeTrackingReadonlyViewModel>(
-                            new { orderId = order.OrderId, orderDayDate = order.OrderDayDate });
+                            new { orderId = order.OrderId, date = order.OrderDayDate });
                     }
                     else
                     {
