@@ -319,6 +319,14 @@ public sealed class BackendServer : IAsyncDisposable
             order["initialStatus"] = order["status"]?.DeepClone() ?? 0;
             order["initialStatusDescription"] = order["statusDescription"]?.DeepClone();
             order["dayDetails"] ??= new JsonArray();
+            if (order["trackingSinceMinutes"] != null)
+            {
+                // tracking since then: an open stamped interval
+                string started = Format(DateTime.UtcNow.AddMinutes(-(int)order["trackingSinceMinutes"]));
+                order["dayDetails"].AsArray().Add(new JsonObject { ["startedTimestamp"] = started, ["endedTimestamp"] = null });
+                order["startedTimestamp"] = started;
+                order.Remove("trackingSinceMinutes");
+            }
             if (order["from"] != null)
             {
                 // pre-booked work time: "from"/"till" are local times of that day, "breakDuration" minutes

@@ -36,6 +36,23 @@ sealed class TestPhone : IDisposable
         return Do("tap loginButton");
     }
 
+    /// <summary>Enters the digits on the PIN pad of the page shown (button ids app_unlock_enter_button0.. or app_unlock_confirm_button0..).</summary>
+    public string EnterPin(string pad, string pin)
+    {
+        string screen = null;
+        foreach (char digit in pin) screen = Do($"tap app_unlock_{pad}_button{digit}");
+        return screen;
+    }
+
+    /// <summary>Logs in as anna, accepts the terms and sets the PIN 1234: the time-tracking screen follows.</summary>
+    public string LogInWithPin()
+    {
+        LogIn("anna", "Sommer2024");
+        Do("tap termofuseconfirmbutton");
+        EnterPin("enter", "1234");
+        return EnterPin("confirm", "1234");
+    }
+
     static int FreePort()
     {
         var listener = new TcpListener(IPAddress.Loopback, 0);

@@ -1,0 +1,80 @@
+using System.Globalization;
+using System.Text.Json.Nodes;
+using MvvmCross.Platform;
+using Solrevel.Core;
+using Xunit;
+
+namespace Solrevel.Tests;
+
+/// <summary>The time-tracking screen: days, orders of the selected day, starting and stopping the tracking, the outbox.</summary>
+public class OrdersTests
+{
+    static Order OrderAtTheBackend(string orderId)
+        => Mvx.Resolve<IBackendService>().GetOrders().Result.Days.Single(d => d.Date == DateTime.Today).Orders.Single(o => o.OrderId == orderId);
+
+    [Fact]
+    public void TheScreenShowsTheDaysAndTheOrdersOfTheSelectedDay()
+    {
+        using var phone = new TestPhone();
+        phone.Start();
+        string screen = phone.LogInWithPin();
+
+        Assert.Contains($"title TextView \"{DateTime.Today.ToString("MMMM yyyy", new CultureInfo("de-DE"))}\"", screen);
+        Assert.Contains($"[1] {DateTime.Today.ToString("ddd | dd", new CultureInfo("de-DE"))} <unselected_date_item>", screen);
+        Assert.Contains("lastUpdate TextView \"Aktualisiert: ", screen);
+        Assert.Contains("[0] Beispiel AG | Wartung | ", screen);
+        Assert.Contains("[1] Muster GmbH | Montage Halle 3 | ", screen);
+
+        screen = phone.Do("tapitem calendar_view 0");
+        Assert.Contains("[0] " + DateTime.Today.AddDays(-1).ToString("ddd | dd", new CultureInfo("de-DE")) + " <selected_date_item>", screen);
+        Assert.Contains("KST 12 | 08:00 | <ic_status_checkmark_blue> | Manuell erfasst", screen);
+        Assert.Contains("[0] Beispiel AG", phone.Do("tap toolbarTodayDateIcon"));
+        Assert.Contains("-- dialog: Auftragsstatus --\nStatus des Auftrags: Offen", phone.Do("tap statusTextBox 0"));
+    }
+
+    [Fact]
+    public void StartingStampsTheStartAndNoOtherOrderCanBeStartedMeanwhile()
+    {
+        using var phone = new TestPhone();
+        phone.Start();
+        phone.LogInWithPin();
+
+        string screen = phone.Do("tap startTimerImage 0");
+        Assert.Contains("| 00:00:00 | <OrderListBlueStop>", screen);
+        Assert.Contains("Muster GmbH | Montage Halle 3 | " + DateTime.Today.AddDays(-30).ToString("dd.MM.yyyy") + " - offen | Werk Nord | AID: 4711 | KST 12 | Offen\n", screen);
+        Assert.Null(OrderAtTheBackend("B-200").WorkIntervals.Single().EndedTimestamp);
+
+        Assert.Contains("-- dialog: Fehler --", phone.Do("tap startTimerImage 0"));
+        Assert.Contains("frühestens 2 Minuten nach dem Start", phone.Device.Screen);
+    }
+
+    [Fact]
+    public void StoppingStampsTheEndAndShowsTheWorkedTimeFromTheBackend()
+    {
+        using var phone = new TestPhone(data =>
+            data["users"][0]["days"][1]["orders"][0]["trackingSinceMinutes"] = 90);
+        phone.Start();
+        Assert.Contains("| <OrderListGreenStop>", phone.LogInWithPin());
+
+        string screen = phone.Do("tap startTimerImage 1");
+
+        Assert.Contains("KST 12 | 01:30 | Offen | <OrderListGreenStart>", screen);
+        Assert.Equal(1.5, OrderAtTheBackend("A-100").WorkDuration.Value, 2);
+    }
+
+    [Fact]
+    public void OfflineStampsWaitInTheOutboxUntilTheDeviceIsOnline()
+    {
+        using var phone = new TestPhone();
+        phone.Start();
+        phone.LogInWithPin();
+
+        phone.Do("offline");
+        string screen = phone.Do("tap startTimerImage 0");
+        Assert.Contains(DateTime.Today.ToString("dd", CultureInfo.InvariantCulture) + " | ↑ <unselected_date_item>", screen);
+
+        screen = phone.Do("online");
+        Assert.DoesNotContain("↑", screen);
+        Assert.Single(OrderAtTheBackend("B-200").WorkIntervals);
+    }
+}
