@@ -15,7 +15,7 @@ public class OrdersTests
     [Fact]
     public void TheScreenShowsTheDaysAndTheOrdersOfTheSelectedDay()
     {
-        using var phone = new TestPhone();
+        using var phone = new TestPhone(data => data["users"][0]["days"][2]["orders"] = new JsonArray());
         phone.Start();
         string screen = phone.LogInWithPin();
 
@@ -28,6 +28,7 @@ public class OrdersTests
         screen = phone.Do("tapitem calendar_view 0");
         Assert.Contains("[0] " + DateTime.Today.AddDays(-1).ToString("ddd | dd", new CultureInfo("de-DE")) + " <selected_date_item>", screen);
         Assert.Contains("KST 12 | 08:00 | <ic_status_checkmark_blue> | Manuell erfasst", screen);
+        Assert.Contains("fallback_text TextView \"Für diesen Tag sind keine Aufträge vorhanden.\"", phone.Do("tapitem calendar_view 2"));
         Assert.Contains("[0] Beispiel AG", phone.Do("tap toolbarTodayDateIcon"));
         Assert.Contains("-- dialog: Auftragsstatus --\nStatus des Auftrags: Offen", phone.Do("tap statusTextBox 0"));
     }
