@@ -1,6 +1,6 @@
 // Stands in for the Android support libraries: ContextCompat, the fingerprint manager (the device answers
 // a touch with "finger ok|fail"), AppCompat activities with their action bar, the toolbar, RecyclerView with
-// its linear layout manager, and the design library's bottom sheet dialog fragment.
+// its linear layout manager, and the design library's bottom sheet dialog fragment and tab layout.
 using System;
 using System.Collections.Generic;
 using Android.App;
@@ -188,6 +188,37 @@ namespace Android.Support.Design.Widget
 {
     public class BottomSheetDialogFragment : Android.Support.V7.App.AppCompatDialogFragment
     {
+    }
+
+    /// <summary>A tab per page of its view pager, titled by the pager's adapter; selecting a tab turns to its page.</summary>
+    public class TabLayout : Android.Widget.FrameLayout
+    {
+        Android.Support.V4.View.ViewPager _viewPager;
+
+        public TabLayout(global::Android.Content.Context context) : base(context) { }
+        public TabLayout(global::Android.Content.Context context, IAttributeSet attrs) : base(context, attrs) { }
+
+        public void SetupWithViewPager(Android.Support.V4.View.ViewPager viewPager)
+        {
+            _viewPager = viewPager;
+            viewPager.Adapter.DataSetChanged += PopulateFromPagerAdapter;
+            PopulateFromPagerAdapter();
+        }
+
+        void PopulateFromPagerAdapter()
+        {
+            RemoveAllViews();
+            for (int position = 0; position < _viewPager.Adapter.Count; position++)
+                AddView(new Android.Widget.TextView(Context) { Text = _viewPager.PageTitle(position) });
+        }
+
+        /// <summary>The user taps the tab at that position.</summary>
+        internal bool SelectTab(int position)
+        {
+            if (position < 0 || position >= ChildCount) return false;
+            _viewPager.CurrentItem = position;
+            return true;
+        }
     }
 }
 

@@ -380,8 +380,11 @@ namespace Android.Widget
             if (position < 0 || position >= Count || position == _selectedItemPosition) return;
             _selectedItemPosition = position;
             ShowItems();
-            ItemSelected?.Invoke(this, new ItemSelectedEventArgs(this, GetChildAt(0), position, _adapter.GetItemId(position)));
+            OnSelectionChanged();
         }
+
+        protected virtual void OnSelectionChanged()
+            => ItemSelected?.Invoke(this, new ItemSelectedEventArgs(this, GetChildAt(0), _selectedItemPosition, _adapter.GetItemId(_selectedItemPosition)));
     }
 
     public abstract class AdapterView<T> : AdapterView where T : class, IAdapter
@@ -402,9 +405,12 @@ namespace Android.Widget
         public ListView(Context context, IAttributeSet attrs) : base(context, attrs) { }
     }
 
-    /// <summary>Shows its selected item; the other items are the choices of its drop-down.</summary>
+    /// <summary>Shows its selected item; the other items are the choices of its drop-down. As on Android, the layout
+    /// pass after a change reports a selection not reported yet (the first item, once it has items).</summary>
     public class Spinner : AdapterView<ISpinnerAdapter>
     {
+        int _reportedPosition = -1;
+
         public Spinner(Context context) : base(context) { }
         public Spinner(Context context, IAttributeSet attrs) : base(context, attrs) { }
 
@@ -412,6 +418,18 @@ namespace Android.Widget
         {
             RemoveAllViews();
             if (SelectedItemPosition >= 0 && SelectedItemPosition < Count) AddView(Adapter.GetView(SelectedItemPosition, null, this));
+            new Android.OS.Handler(Phone.MainLooper).Post(ReportSelection);
+        }
+
+        protected override void OnSelectionChanged()
+        {
+        }
+
+        void ReportSelection()
+        {
+            if (SelectedItemPosition < 0 || SelectedItemPosition == _reportedPosition) return;
+            _reportedPosition = SelectedItemPosition;
+            base.OnSelectionChanged();
         }
 
         internal IEnumerable<View> DropDownViews => Enumerable.Range(0, Count).Select(i => Adapter.GetDropDownView(i, null, this));

@@ -7,6 +7,7 @@ using System.Text;
 using Android.App;
 using Android.Runtime;
 using Android.StandIn;
+using Android.Support.Design.Widget;
 using Android.Support.V4.View;
 using Android.Support.V7.Widget;
 using Android.Views;
@@ -140,6 +141,11 @@ public sealed class AndroidDevice : IDisposable
                 return null;
             case "select" when view is ViewPager pager:
                 pager.CurrentItem = int.Parse(parts[1]);
+                return null;
+            case "select" when view is TabLayout tabs:
+                return tabs.SelectTab(int.Parse(parts[1])) ? null : $"no tab {parts[1]} in '{parts[0]}'";
+            case "select" when view is NumberPicker numberPicker:
+                numberPicker.Value = int.Parse(parts[1]);
                 return null;
             case "time" when view is TimePicker picker:
                 var time = TimeSpan.Parse(parts[1]);

@@ -425,6 +425,13 @@ namespace MvvmCross.Binding.BindingContext
             return this;
         }
 
+        public MvxFluentBindingDescription<TTarget, TSource> WithConversion(string converterName, object converterParameter = null)
+        {
+            _description.ConverterName = converterName;
+            _description.ConverterParameter = converterParameter;
+            return this;
+        }
+
         static string MemberPath(Expression expression)
         {
             var parts = new List<string>();
