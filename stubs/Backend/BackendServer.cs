@@ -58,6 +58,16 @@ public sealed class BackendServer : IAsyncDisposable
 
     string PolicyText => (string)_settings["passwordPolicy"]["text"];
 
+    /// <summary>A copy of the user's order on the day that many days from today, as the backend holds it now.</summary>
+    public JsonObject OrderOf(string username, int dayOffset, string orderId)
+    {
+        lock (_lock)
+        {
+            var day = _users.First(u => u.Username == username).Days.First(d => d.Date == DateTime.Today.AddDays(dayOffset));
+            return day.Orders.First(o => (string)o["orderId"] == orderId).DeepClone().AsObject();
+        }
+    }
+
     async Task CheckAppVersion(HttpContext ctx, Func<Task> next)
     {
         string appVersion = ctx.Request.Headers[AppVersionHeader];
