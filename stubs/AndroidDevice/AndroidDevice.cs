@@ -70,7 +70,11 @@ public sealed class AndroidDevice : IDisposable
         IsRunning = false;
     }
 
-    public void Dispose() => Quit();
+    public void Dispose()
+    {
+        Quit();
+        _requests.Dispose();
+    }
 
     /// <summary>Carries out one of the user's actions and returns the screen that follows.</summary>
     public string Do(string command)
@@ -204,7 +208,7 @@ public sealed class AndroidDevice : IDisposable
         while (timeout.ElapsedMilliseconds < 20000)
         {
             if (!Phone.MainLooper.IsIdleFor(TimeSpan.FromMilliseconds(50)) || _requests.InFlight > 0) quiet.Restart();
-            else if (quiet.ElapsedMilliseconds >= 150) return;
+            else if (quiet.ElapsedMilliseconds >= 200) return;
             Thread.Sleep(10);
         }
     }
@@ -311,27 +315,22 @@ public sealed class AndroidDevice : IDisposable
         }
     }
 
-    /// <summary>Counts the app's HTTP requests under way, from the runtime's HTTP diagnostics.</summary>
-    sealed class HttpRequestCounter : IObserver<DiagnosticListener>, IObserver<KeyValuePair<string, object>>
+    /// <summary>Counts the app's HTTP requests under way (until their reply is read), from the runtime's HTTP events.</summary>
+    sealed class HttpRequestCounter : System.Diagnostics.Tracing.EventListener
     {
         int _inFlight;
 
-        public HttpRequestCounter() => DiagnosticListener.AllListeners.Subscribe(this);
-
         public int InFlight => Volatile.Read(ref _inFlight);
 
-        public void OnNext(DiagnosticListener listener)
+        protected override void OnEventSourceCreated(System.Diagnostics.Tracing.EventSource eventSource)
         {
-            if (listener.Name == "HttpHandlerDiagnosticListener") listener.Subscribe(this, (name, a, b) => true);
+            if (eventSource.Name == "System.Net.Http") EnableEvents(eventSource, System.Diagnostics.Tracing.EventLevel.Informational);
         }
 
-        public void OnNext(KeyValuePair<string, object> entry)
+        protected override void OnEventWritten(System.Diagnostics.Tracing.EventWrittenEventArgs eventData)
         {
-            if (entry.Key == "System.Net.Http.HttpRequestOut.Start") Interlocked.Increment(ref _inFlight);
-            else if (entry.Key == "System.Net.Http.HttpRequestOut.Stop") Interlocked.Decrement(ref _inFlight);
+            if (eventData.EventName == "RequestStart") Interlocked.Increment(ref _inFlight);
+            else if (eventData.EventName == "RequestStop") Interlocked.Decrement(ref _inFlight);
         }
-
-        public void OnCompleted() { }
-        public void OnError(Exception error) { }
     }
 }
