@@ -20,6 +20,8 @@ namespace QuasaDex.Security.Droid
             Mvx.LazyConstructAndRegisterSingleton<INMSecureUserPreferencesService, NMSecureUserPreferencesService>();
             Mvx.LazyConstructAndRegisterSingleton<INMCryptoHashService, NMCryptoHashService>();
             Mvx.LazyConstructAndRegisterSingleton<INMHostnameVerifier, NMHostnameVerifier>();
+            Mvx.LazyConstructAndRegisterSingleton<INMCertificateLoaderService, NMCertificateLoaderService>();
+            Mvx.LazyConstructAndRegisterSingleton<INMSelfSignedCertificateValidationService, NMSelfSignedCertificateValidationService>();
         }
     }
 }

@@ -177,6 +177,7 @@ namespace QuasaDex.Security.Shared.Certificates
             if (UseCertificateRevocationListChecks)
             {
                 chainStatusSet.Remove(X509ChainStatusFlags.RevocationStatusUnknown);
+                chainStatusSet.Remove(X509ChainStatusFlags.OfflineRevocation);
             }
 
             var rootCertificateFromChain = GetRootCertificateFromChain(chain);
