@@ -57,7 +57,7 @@ namespace QuasaDex.MvvmCross.Droid
 				if (Count == 1)
 					return CurrentFragment;
 				if (Count > 1)
-					return FindFragmentByTag(_fragmentTagsStack.ElementAt(0));
+					return FindFragmentByTag(_fragmentTagsStack.ElementAt(Count - 1));
 				Mvx.Error("Fragment stack is empty");
 				return null;
 			}
