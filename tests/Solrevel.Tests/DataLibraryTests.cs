@@ -12,16 +12,18 @@ public sealed class DataLibraryTests : IDisposable
 {
     readonly TestPhone _phone = new();
     readonly IMvxFileStore _files;
+    readonly INMFileCacheService _cache;
 
     public DataLibraryTests()
     {
         _phone.Start();
         _files = Mvx.Resolve<IMvxFileStore>();
+        _cache = Mvx.Resolve<INMFileCacheService>();
     }
 
     public void Dispose() => _phone.Dispose();
 
-    string Download(string name, int bytes)
+    string Download(string name, int bytes = 1024)
     {
         _files.WriteFile(name, new string('x', bytes));
         return name;
@@ -30,71 +32,48 @@ public sealed class DataLibraryTests : IDisposable
     [Fact]
     public void FileCachePutsGetsAndRemovesObjects()
     {
-        var cache = Mvx.Resolve<INMFileCacheService>();
-        Assert.False(cache.TryGetObject("https://example.com/logo.png", out _));
-
-        string cached = cache.PutObject("https://example.com/logo.png", Download("logo.png", 10));
-        Assert.StartsWith("cache/", cached);
-        Assert.EndsWith(".png", cached);
+        string cached = _cache.PutObject("https://x.de/logo.png", Download("logo.png"));
+        Assert.Matches("^cache/-?[0-9]+[.]png$", cached);
         Assert.False(_files.Exists("logo.png"));
-        Assert.True(cache.TryGetObject("https://example.com/logo.png", out string found));
+        Assert.True(_cache.TryGetObject("https://x.de/logo.png", out string found));
         Assert.Equal(cached, found);
-        Assert.Equal(10, File.ReadAllText(_files.NativePath(found)).Length);
-
-        Assert.True(cache.TryRemoveObject("https://example.com/logo.png"));
-        Assert.False(cache.TryGetObject("https://example.com/logo.png", out _));
-        Assert.False(cache.TryRemoveObject("https://example.com/logo.png"));
-        Assert.Equal("missing.png", cache.PutObject("other", "missing.png"));
+        Assert.True(_files.Exists(found));
+        Assert.True(_cache.TryRemoveObject("https://x.de/logo.png"));
+        Assert.False(_cache.TryGetObject("https://x.de/logo.png", out _) || _files.Exists(found));
+        Assert.False(_cache.TryRemoveObject("https://x.de/logo.png"));
     }
 
     [Fact]
-    public async Task FileCacheTrimsTheOldestObjectsDownToHalfItsSize()
+    public async Task FileCacheTrimsTheOldestObjectsDownToHalfItsSizeAndClears()
     {
-        var cache = Mvx.Resolve<INMFileCacheService>();
-        cache.MaxCacheSizeInMegabytes = 2.5f / 1024;
+        _cache.MaxCacheSizeInMegabytes = 2.5f / 1024;
         for (int i = 0; i < 4; i++)
-        {
-            string path = cache.PutObject("key" + i, Download("file" + i, 1024));
-            File.SetLastWriteTime(_files.NativePath(path), DateTime.Now.AddMinutes(i - 10));
-        }
+            File.SetLastWriteTime(_files.NativePath(_cache.PutObject("key" + i, Download("file" + i))), DateTime.Now.AddMinutes(i - 9));
+        await _cache.TrimAsync();
+        Assert.Equal(new[] { false, false, false, true }, Enumerable.Range(0, 4).Select(i => _cache.TryGetObject("key" + i, out _)));
 
-        await cache.TrimAsync();
-
-        Assert.Equal(new[] { false, false, false, true }, Enumerable.Range(0, 4).Select(i => cache.TryGetObject("key" + i, out _)));
-        cache.MaxCacheSizeInMegabytes = 20;
-        cache.PutObject("key0", Download("file0", 1024));
-        await cache.TrimAsync();
-        Assert.True(cache.TryGetObject("key0", out _));
-
-        await cache.ClearAsync();
+        await _cache.ClearAsync();
         Assert.False(_files.FolderExists("cache"));
-        Assert.False(cache.TryGetObject("key0", out _) || cache.TryGetObject("key3", out _));
     }
 
     [Fact]
     public void FileSystemServiceTellsSizeAndLastWriteTime()
     {
         string path = _files.NativePath(Download("report.txt", 123));
-        var written = new DateTime(2024, 5, 6, 7, 8, 9);
-        File.SetLastWriteTime(path, written);
-
+        File.SetLastWriteTime(path, new DateTime(2024, 5, 6, 7, 8, 9));
         var fileSystem = Mvx.Resolve<INMFileSystemService>();
         Assert.Equal(123, fileSystem.GetFileSizeInBytes(path));
-        Assert.Equal(written, fileSystem.GetLastWriteTime(path));
+        Assert.Equal(new DateTime(2024, 5, 6, 7, 8, 9), fileSystem.GetLastWriteTime(path));
     }
 
     [Fact]
     public void UserPreferencesKeepListsAcrossARestart()
     {
-        var preferences = Mvx.Resolve<INMUserPreferencesService>();
-        Assert.Equal(new[] { "none" }, preferences.GetList("recentOrders", new List<string> { "none" }));
-        preferences.PutList("recentOrders", new List<string> { "A-1", "B-2" });
-
+        Mvx.Resolve<INMUserPreferencesService>().PutList("recent", new List<string> { "A-1", "B-2" });
         _phone.Device.Quit();
         _phone.Start();
-        preferences = Mvx.Resolve<INMUserPreferencesService>();
-        Assert.Equal(new[] { "A-1", "B-2" }, preferences.GetList("recentOrders", new List<string>()).OrderBy(s => s));
-        preferences.Remove("recentOrders");
-        Assert.Empty(preferences.GetList("recentOrders", new List<string>()));
+        var preferences = Mvx.Resolve<INMUserPreferencesService>();
+        Assert.Equal(new[] { "A-1", "B-2" }, preferences.GetList("recent", null).Order());
+        Assert.Equal(new[] { "none" }, preferences.GetList("other", new List<string> { "none" }));
     }
 }

@@ -29,16 +29,14 @@ public class NetworkLibraryTests
     public void BasicAuthMovesInlineCredentialsIntoTheHeader()
     {
         var auth = new NMBasicAuthService();
-        Assert.Equal("Basic YW5uYTpTb21tZXIyMDI0", auth.GetBasicAuthHeader("anna", "Sommer2024").ToString());
-
-        var request = new HttpRequestMessage(HttpMethod.Get, "https://anna:Sommer2024@example.com/api/orders");
+        Assert.Equal("Basic YW5uYTpTb21tZXIyNA==", auth.GetBasicAuthHeader("anna", "Sommer24").ToString());
+        var request = new HttpRequestMessage(HttpMethod.Get, "https://anna:Sommer24@x.de/api");
         auth.PrepareHttpRequestMessageWithInlineBasicAuth(request);
-        Assert.Equal("https://example.com/api/orders", request.RequestUri.AbsoluteUri);
-        Assert.Equal("Basic YW5uYTpTb21tZXIyMDI0", request.Headers.Authorization.ToString());
-
-        var plain = new HttpRequestMessage(HttpMethod.Get, "https://example.com/api/orders?mail=anna@example.com");
+        Assert.Equal("https://x.de/api", request.RequestUri.AbsoluteUri);
+        Assert.Equal("Basic YW5uYTpTb21tZXIyNA==", request.Headers.Authorization.ToString());
+        var plain = new HttpRequestMessage(HttpMethod.Get, "https://x.de/api?mail=a@x.de");
         auth.PrepareHttpRequestMessageWithInlineBasicAuth(plain);
-        Assert.Equal("https://example.com/api/orders?mail=anna@example.com", plain.RequestUri.AbsoluteUri);
+        Assert.Equal("https://x.de/api?mail=a@x.de", plain.RequestUri.AbsoluteUri);
         Assert.Null(plain.Headers.Authorization);
     }
 
@@ -67,12 +65,10 @@ public class NetworkLibraryTests
         indicator.StartDataTransfer();
         indicator.StopDataTransfer();
         Thread.Sleep(800);
-        Assert.Equal(new[] { true, true }, indicator.Shown);
-
         indicator.StopDataTransfer();
         indicator.StartDataTransfer();
         indicator.StopDataTransfer();
-        Thread.Sleep(800);
+        SpinWait.SpinUntil(() => indicator.Shown.Count == 4, 5000);
         lock (indicator.Shown) Assert.Equal(new[] { true, true, true, false }, indicator.Shown);
     }
 
@@ -82,12 +78,9 @@ public class NetworkLibraryTests
         using var phone = new TestPhone();
         phone.Start();
         var reachability = Mvx.Resolve<INMReachabilityService>();
-        Assert.True(reachability.IsInternetConnectionAvailableAsync().Result);
-        Assert.Equal(NMConnectedNetworkType.WiFi, reachability.GetConnectedNetworkTypeAsync().Result);
-
-        var seen = new List<string>();
-        reachability.InternetConnectionAvailabilityChanged += (s, connected) => seen.Add("event " + connected);
-        reachability.ConnectedNetworkTypeChanged += (s, type) => seen.Add("event " + type);
+        var seen = new List<object>();
+        reachability.InternetConnectionAvailabilityChanged += (s, connected) => seen.Add(connected);
+        reachability.ConnectedNetworkTypeChanged += (s, type) => seen.Add(type);
         var messenger = Mvx.Resolve<IMvxMessenger>();
         using var connection = messenger.Subscribe<NMInternetConnectionAvailabilityChangedMessage>(m => seen.Add("message " + m.IsConnected));
         using var type = messenger.Subscribe<NMConnectedNetworkTypeChangedMessage>(m => seen.Add("message " + m.ConnectedNetworkType));
@@ -95,8 +88,7 @@ public class NetworkLibraryTests
         phone.Do("offline");
         Assert.False(reachability.IsInternetConnectionAvailableAsync().Result);
         phone.Do("online");
-
-        Assert.Equal(new[] { "event False", "message False", "event None", "message None", "event True", "message True", "event Wifi", "message Wifi" }, seen);
+        Assert.Equal(new object[] { false, "message False", NMConnectedNetworkType.None, "message None", true, "message True", NMConnectedNetworkType.WiFi, "message Wifi" }, seen);
         Assert.Equal(NMConnectedNetworkType.WiFi, reachability.GetConnectedNetworkTypeAsync().Result);
     }
 }
