@@ -1,0 +1,49 @@
+using Xunit;
+
+namespace Solrevel.Tests;
+
+/// <summary>The settings, opened from the time-tracking screen: terms of use, login method, change password, log out.</summary>
+public sealed class SettingsTests : IDisposable
+{
+    readonly TestPhone _phone = new();
+
+    public void Dispose() => _phone.Dispose();
+
+    string EnterPin(string pad, string pin)
+    {
+        string screen = null;
+        foreach (char digit in pin) screen = _phone.Do($"tap app_unlock_{pad}_button{digit}");
+        return screen;
+    }
+
+    string LogInWithPin()
+    {
+        _phone.Start();
+        _phone.LogIn("anna", "Sommer2024");
+        _phone.Do("tap termofuseconfirmbutton");
+        EnterPin("enter", "1234");
+        return EnterPin("confirm", "1234");
+    }
+
+    string OpenSettings()
+    {
+        LogInWithPin();
+        return _phone.Do("tap toolbarSettingsButton");
+    }
+
+    [Fact]
+    public void SettingsShowTheUserAndTheVersionAndCloseByBackOrTheNavigationIcon()
+    {
+        string screen = OpenSettings();
+
+        Assert.StartsWith("== SettingsViewActivity ==", screen);
+        Assert.Contains("action_bar_title TextView \"Einstellungen\"", screen);
+        Assert.Contains("userTextView TextView \"anna\"", screen);
+        Assert.Contains("[0] Nutzungsbedingungen\n  [1] Anmeldeart\n  [2] Passwort ändern\n  [3] Abmelden", screen);
+        Assert.Contains("versionTextView TextView \"Version 1.0.0 (1)\"", screen);
+
+        Assert.StartsWith("== TimeTrackingView ==", _phone.Do("tap navigation_icon"));
+        _phone.Do("tap toolbarSettingsButton");
+        Assert.StartsWith("== TimeTrackingView ==", _phone.Do("back"));
+    }
+}
