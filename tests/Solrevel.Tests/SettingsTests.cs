@@ -46,4 +46,44 @@ public sealed class SettingsTests : IDisposable
         _phone.Do("tap toolbarSettingsButton");
         Assert.StartsWith("== TimeTrackingView ==", _phone.Do("back"));
     }
+
+    [Fact]
+    public void TermsOfUseOpenWithoutAcceptAndReject()
+    {
+        OpenSettings();
+        string screen = _phone.Do("tapitem listView 0");
+
+        Assert.StartsWith("== TermsOfServiceView ==", screen);
+        Assert.Contains("webView WebView url=https://www.example.com/timenet/nutzungsbedingungen.html", screen);
+        Assert.Contains("buttonContainer LinearLayout (gone)", screen);
+        Assert.StartsWith("== SettingsViewActivity ==", _phone.Do("back"));
+    }
+
+    [Fact]
+    public void LoginMethodCreatesANewPinThatUnlocksAfterARestart()
+    {
+        OpenSettings();
+        Assert.Contains("headerTextView TextView \"Neue PIN eingeben\"", _phone.Do("tapitem listView 1"));
+        EnterPin("enter", "5678");
+        Assert.StartsWith("== TimeTrackingView ==", EnterPin("confirm", "5678"));
+
+        _phone.Device.Quit();
+        Assert.StartsWith("== AppUnlockView ==", _phone.Start());
+        Assert.Contains("-- dialog: Falsche PIN --", EnterPin("enter", "1234"));
+        _phone.Do("button OK");
+        Assert.StartsWith("== TimeTrackingView ==", EnterPin("enter", "5678"));
+    }
+
+    [Fact]
+    public void ChangePasswordReturnsToSettingsAndTheNewPasswordLogsIn()
+    {
+        OpenSettings();
+        Assert.StartsWith("== ChangePasswordView ==", _phone.Do("tapitem listView 2"));
+        _phone.Do("type passwordEditText Winter2025");
+        _phone.Do("type Change_Password_Repeat_Input Winter2025");
+        Assert.StartsWith("== SettingsViewActivity ==", _phone.Do("tap confirmButton"));
+
+        _phone.Do("tapitem listView 3");
+        Assert.StartsWith("== TermsOfServiceView ==", _phone.LogIn("anna", "Winter2025"));
+    }
 }
