@@ -86,4 +86,27 @@ public sealed class SettingsTests : IDisposable
         _phone.Do("tapitem listView 3");
         Assert.StartsWith("== TermsOfServiceView ==", _phone.LogIn("anna", "Winter2025"));
     }
+
+    string StoredData() => string.Concat(Directory.GetFiles(_phone.DataFolder, "*", SearchOption.AllDirectories).Select(File.ReadAllText));
+
+    [Fact]
+    public void LogOutShowsTheLoginAndLeavesNoOrdersSessionOrOutboxAfterARestart()
+    {
+        LogInWithPin();
+        _phone.Do("offline");
+        _phone.Do("tap startTimerImage");
+        Assert.Contains("<_orderId>B-200</_orderId>", StoredData());
+        Assert.Contains("Muster GmbH", StoredData());
+
+        _phone.Do("tap toolbarSettingsButton");
+        Assert.StartsWith("== LoginView ==", _phone.Do("tapitem listView 3"));
+        _phone.Do("online");
+        _phone.Device.Quit();
+
+        Assert.StartsWith("== LoginView ==", _phone.Start());
+        string stored = StoredData();
+        Assert.DoesNotContain("B-200", stored);
+        Assert.DoesNotContain("Muster GmbH", stored);
+        Assert.DoesNotContain("anna", stored);
+    }
 }

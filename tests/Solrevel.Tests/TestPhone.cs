@@ -19,11 +19,14 @@ sealed class TestPhone : IDisposable
         File.WriteAllText(dataPath, data.ToJsonString());
         Backend = BackendServer.Start(FreePort(), dataPath);
         Environment.SetEnvironmentVariable("TIMENET_BACKEND_URL", Backend.Url);
-        Device = new AndroidDevice(Path.Combine(_folder, "phone"));
+        Device = new AndroidDevice(DataFolder);
     }
 
     public BackendServer Backend { get; }
     public AndroidDevice Device { get; }
+
+    /// <summary>The phone's storage for the app: its preferences and files.</summary>
+    public string DataFolder => Path.Combine(_folder, "phone");
 
     public string Start() => Device.Start();
 
