@@ -16,13 +16,13 @@ public sealed class SettingsTests : IDisposable
         return screen;
     }
 
-    string LogInWithPin()
+    void LogInWithPin()
     {
         _phone.Start();
         _phone.LogIn("anna", "Sommer2024");
         _phone.Do("tap termofuseconfirmbutton");
         EnterPin("enter", "1234");
-        return EnterPin("confirm", "1234");
+        EnterPin("confirm", "1234");
     }
 
     string OpenSettings()
