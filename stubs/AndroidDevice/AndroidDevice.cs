@@ -2,6 +2,7 @@
 // carries out the user's actions on the main thread, waits until the app is idle (no message due, no request
 // under way) and prints the screen: the top activity's views and an open dialog.
 using System.Diagnostics;
+using System.Diagnostics.Tracing;
 using System.Reflection;
 using System.Text;
 using Android.App;
@@ -305,27 +306,23 @@ public sealed class AndroidDevice : IDisposable
         }
     }
 
-    /// <summary>Counts the app's HTTP requests under way, from the runtime's HTTP diagnostics.</summary>
-    sealed class HttpRequestCounter : IObserver<DiagnosticListener>, IObserver<KeyValuePair<string, object>>
+    /// <summary>Counts the app's HTTP requests under way, from the runtime's HTTP telemetry: its RequestStart
+    /// comes on the caller's thread within SendAsync, before a new client's first request leaves the thread.</summary>
+    sealed class HttpRequestCounter : EventListener
     {
         int _inFlight;
 
-        public HttpRequestCounter() => DiagnosticListener.AllListeners.Subscribe(this);
-
         public int InFlight => Volatile.Read(ref _inFlight);
 
-        public void OnNext(DiagnosticListener listener)
+        protected override void OnEventSourceCreated(EventSource source)
         {
-            if (listener.Name == "HttpHandlerDiagnosticListener") listener.Subscribe(this, (name, a, b) => true);
+            if (source.Name == "System.Net.Http") EnableEvents(source, EventLevel.Informational);
         }
 
-        public void OnNext(KeyValuePair<string, object> entry)
+        protected override void OnEventWritten(EventWrittenEventArgs entry)
         {
-            if (entry.Key == "System.Net.Http.HttpRequestOut.Start") Interlocked.Increment(ref _inFlight);
-            else if (entry.Key == "System.Net.Http.HttpRequestOut.Stop") Interlocked.Decrement(ref _inFlight);
+            if (entry.EventName == "RequestStart") Interlocked.Increment(ref _inFlight);
+            else if (entry.EventName == "RequestStop") Interlocked.Decrement(ref _inFlight);
         }
-
-        public void OnCompleted() { }
-        public void OnError(Exception error) { }
     }
 }
