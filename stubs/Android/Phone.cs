@@ -51,6 +51,8 @@ namespace Android.StandIn
 
         public static void EndProcess()
         {
+            NetworkChanged = null;
+            FingerprintTouched = null;
             Looper.MainLooper?.Quit();
             Activities = null;
             Application = null;

@@ -2,6 +2,7 @@
 // carries out the user's actions on the main thread, waits until the app is idle (no message due, no request
 // under way) and prints the screen: the top activity's views and an open dialog.
 using System.Diagnostics;
+using System.Diagnostics.Tracing;
 using System.Reflection;
 using System.Text;
 using Android.App;
@@ -315,22 +316,23 @@ public sealed class AndroidDevice : IDisposable
         }
     }
 
-    /// <summary>Counts the app's HTTP requests under way (until their reply is read), from the runtime's HTTP events.</summary>
-    sealed class HttpRequestCounter : System.Diagnostics.Tracing.EventListener
+    /// <summary>Counts the app's HTTP requests under way, from the runtime's HTTP telemetry: its RequestStart
+    /// comes on the caller's thread within SendAsync, before a new client's first request leaves the thread.</summary>
+    sealed class HttpRequestCounter : EventListener
     {
         int _inFlight;
 
         public int InFlight => Volatile.Read(ref _inFlight);
 
-        protected override void OnEventSourceCreated(System.Diagnostics.Tracing.EventSource eventSource)
+        protected override void OnEventSourceCreated(EventSource source)
         {
-            if (eventSource.Name == "System.Net.Http") EnableEvents(eventSource, System.Diagnostics.Tracing.EventLevel.Informational);
+            if (source.Name == "System.Net.Http") EnableEvents(source, EventLevel.Informational);
         }
 
-        protected override void OnEventWritten(System.Diagnostics.Tracing.EventWrittenEventArgs eventData)
+        protected override void OnEventWritten(EventWrittenEventArgs entry)
         {
-            if (eventData.EventName == "RequestStart") Interlocked.Increment(ref _inFlight);
-            else if (eventData.EventName == "RequestStop") Interlocked.Decrement(ref _inFlight);
+            if (entry.EventName == "RequestStart") Interlocked.Increment(ref _inFlight);
+            else if (entry.EventName == "RequestStop") Interlocked.Decrement(ref _inFlight);
         }
     }
 }
