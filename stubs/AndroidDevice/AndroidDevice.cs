@@ -23,7 +23,7 @@ public sealed class AndroidDevice : IDisposable
     static readonly string[] Commands =
     {
         "type <id> <text>", "tap <id> [n]", "tapitem <id> <n>", "select <id> <n>", "enter <id>", "time <id> <hh:mm>",
-        "button <text>", "back", "home", "resume", "offline", "online", "fingerprint on|off", "finger ok|fail", "runjobs", "wait <ms>", "start", "quit"
+        "button <text>", "back", "home", "resume", "offline", "online", "fingerprint on|off", "finger ok|fail", "jobdriver on|off", "runjobs", "wait <ms>", "start", "quit"
     };
 
     readonly string _dataFolder;
@@ -88,6 +88,9 @@ public sealed class AndroidDevice : IDisposable
                 break;
             case "finger":
                 if (!Phone.TouchFingerprint(argument == "ok")) failure = "nothing listens to the fingerprint sensor";
+                break;
+            case "jobdriver":
+                Phone.JobDriverAvailable = argument == "on";
                 break;
             case "runjobs":
                 if (Jobs.RunDue() == 0) failure = "no job is due";

@@ -37,4 +37,27 @@ public class LifecycleTests
         phone.Start();
         Assert.DoesNotContain("-- dialog", phone.EnterPin("enter", "1234"));
     }
+
+    [Fact]
+    public void TheSyncJobRefreshesTheOrdersAndAnUnschedulableJobIsAnnounced()
+    {
+        using var phone = new TestPhone();
+        phone.Do("jobdriver off");
+        phone.Start();
+        string screen = phone.LogInWithPin();
+        phone.Do("button OK");
+        phone.Do("jobdriver on");
+        Assert.Contains("-- dialog: Hintergrundaktualisierung nicht verfügbar --", screen);
+
+        phone.Device.Quit();
+        phone.Start();
+        Assert.Contains("-- dialog: Hintergrundaktualisierung aktiv --", phone.EnterPin("enter", "1234"));
+        phone.Do("button OK");
+
+        // the same user stamps B-200 elsewhere; the job brings it to the screen
+        Mvx.Resolve<IBackendService>().AddStamp(new AddStampRequestFURLE(new Order { OrderId = "B-200" }, true, DateTime.UtcNow)).Wait();
+        Assert.DoesNotContain("<OrderListBlueStop>", phone.Device.Screen);
+        Assert.DoesNotContain("!!", phone.Do("runjobs"));
+        Assert.Contains("<OrderListBlueStop>", phone.Do("wait 500")); // the job works on a thread of its own
+    }
 }
