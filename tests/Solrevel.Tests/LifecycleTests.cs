@@ -8,6 +8,9 @@ namespace Solrevel.Tests;
 /// <summary>Incompatible and optional app versions, the background refresh job, data across background and restart, error alerts.</summary>
 public class LifecycleTests
 {
+    static Order OrderAtTheBackend(string orderId)
+        => Mvx.Resolve<IBackendService>().GetOrders().Result.Days.Single(d => d.Date == DateTime.Today).Orders.Single(o => o.OrderId == orderId);
+
     [Fact]
     public void AnIncompatibleVersionKeepsTheStorePageOpenUntilTheAppsVersionChanges()
     {
@@ -59,5 +62,28 @@ public class LifecycleTests
         Assert.DoesNotContain("<OrderListBlueStop>", phone.Device.Screen);
         Assert.DoesNotContain("!!", phone.Do("runjobs"));
         Assert.Contains("<OrderListBlueStop>", phone.Do("wait 500")); // the job works on a thread of its own
+    }
+
+    [Fact]
+    public void OrdersAndAnOfflineStampOutliveARestartAndTheStampIsSentOnceOnline()
+    {
+        using var phone = new TestPhone();
+        phone.Start();
+        phone.LogInWithPin();
+
+        phone.Do("offline");
+        phone.Do("tap startTimerImage 0");
+        phone.Do("home");
+        string resumed = phone.Do("resume");
+        phone.Device.Quit();
+        phone.Start();
+        string restarted = phone.EnterPin("enter", "1234");
+        phone.Do("online");
+
+        Assert.Contains("<OrderListBlueStop>", resumed);
+        Assert.Contains("<OrderListBlueStop>", restarted);
+        Assert.Contains(" | ↑ <unselected_date_item>", restarted);
+        Assert.DoesNotContain("↑", phone.Do("wait 500"));
+        Assert.Single(OrderAtTheBackend("B-200").WorkIntervals);
     }
 }
