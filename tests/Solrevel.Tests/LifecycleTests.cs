@@ -86,4 +86,23 @@ public class LifecycleTests
         Assert.DoesNotContain("↑", phone.Do("wait 500"));
         Assert.Single(OrderAtTheBackend("B-200").WorkIntervals);
     }
+
+    [Fact]
+    public void ABackendErrorStatusAndAnUnsuccessfulOrdersReplyShowTheirAlerts()
+    {
+        using var phone = new TestPhone();
+        phone.Start();
+        var login = Mvx.Resolve<ILoginDataService>();
+        var backend = Mvx.Resolve<IBackendService>();
+        var reports = Mvx.Resolve<IExceptionReportingService>();
+
+        login.DoLogin("carla", "Regen2024").Wait();
+        reports.ShowBackendExceptionAlert(Assert.ThrowsAsync<BackendException>(backend.GetOrders).Result);
+        Assert.Contains($"-- dialog: Fehler --\nBei der Verbindung zum Server ist ein Fehler aufgetreten.\nAdresse: {phone.Backend.Url}/orders\nStatus: InternalServerError\nSitzung: {login.SessionID}", phone.Do("wait 1"));
+        phone.Do("button OK");
+
+        login.DoLogin("dora", "Nebel2024").Wait();
+        reports.ShowGetOrdersResultUnsuccessfulExceptionAlert(new GetOrdersUnsuccessfulException(backend.GetOrders().Result));
+        Assert.Contains("-- dialog: Fehler --\nDie Aufträge konnten nicht geladen werden: Wartungsarbeiten bis 18 Uhr", phone.Do("wait 1"));
+    }
 }
