@@ -117,6 +117,12 @@ namespace Android.StandIn
         /// <summary>What the jobs reported: "started TAG", "finished TAG", "finished TAG (reschedule)".</summary>
         public static IReadOnlyList<string> Reports { get { lock (Log) return Log.ToList(); } }
 
+        internal static void Clear()
+        {
+            lock (Scheduled) Scheduled.Clear();
+            lock (Log) Log.Clear();
+        }
+
         internal static void Schedule(Job job)
         {
             lock (Scheduled)

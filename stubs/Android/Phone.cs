@@ -34,6 +34,16 @@ namespace Android.StandIn
         internal static event Action<bool> NetworkChanged;
         internal static event Action<bool> FingerprintTouched;
 
+        /// <summary>A new phone: online, no fingerprint sensor, a job driver, no jobs, no URLs handed on yet.</summary>
+        public static void Unbox()
+        {
+            IsOnline = true;
+            FingerprintHardware = FingerprintEnrolled = false;
+            JobDriverAvailable = true;
+            Jobs.Clear();
+            lock (OpenedUrls) OpenedUrls.Clear();
+        }
+
         /// <summary>Starts a new process of the installed app: a fresh main looper and activity manager.</summary>
         public static void StartProcess(AppPackage package, string dataFolder)
         {

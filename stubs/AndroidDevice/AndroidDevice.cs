@@ -25,7 +25,7 @@ public sealed class AndroidDevice : IDisposable
     static readonly string[] Commands =
     {
         "type <id> <text>", "tap <id> [n]", "tapitem <id> <n>", "select <id> <n>", "enter <id>", "time <id> <hh:mm>",
-        "button <text>", "back", "home", "resume", "offline", "online", "fingerprint on|off", "finger ok|fail", "runjobs", "wait <ms>", "start", "quit"
+        "button <text>", "back", "home", "resume", "offline", "online", "fingerprint on|off", "finger ok|fail", "jobdriver on|off", "runjobs", "wait <ms>", "start", "quit"
     };
 
     readonly string _dataFolder;
@@ -39,7 +39,7 @@ public sealed class AndroidDevice : IDisposable
         string appFolder = AppContext.BaseDirectory;
         _package = new AppPackage(typeof(Solrevel.Droid.Resource).Assembly, Path.Combine(appFolder, "Resources"),
                                   Path.Combine(appFolder, "Properties", "AndroidManifest.xml"));
-        _reportedUrls = Phone.OpenedUrls.Count;
+        Phone.Unbox();
     }
 
     public bool IsRunning { get; private set; }
@@ -94,6 +94,9 @@ public sealed class AndroidDevice : IDisposable
                 break;
             case "finger":
                 if (!Phone.TouchFingerprint(argument == "ok")) failure = "nothing listens to the fingerprint sensor";
+                break;
+            case "jobdriver":
+                Phone.JobDriverAvailable = argument == "on";
                 break;
             case "runjobs":
                 if (Jobs.RunDue() == 0) failure = "no job is due";

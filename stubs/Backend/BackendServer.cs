@@ -140,7 +140,6 @@ public sealed class BackendServer : IAsyncDisposable
 
     Task Orders(HttpContext ctx, User user)
     {
-        if (user.OrdersHttpStatus != null) return Reply(ctx, user.OrdersHttpStatus.Value, new JsonObject { ["error"] = "server_error" });
         lock (_lock)
         {
             var reply = new JsonObject
@@ -300,7 +299,6 @@ public sealed class BackendServer : IAsyncDisposable
             TermsOfUseUrl = (string)data["termsOfUseUrl"];
             OrdersStatus = (string)data["ordersStatus"];
             OrdersMessage = (string)data["ordersMessage"];
-            OrdersHttpStatus = (int?)data["ordersHttpStatus"];
             foreach (var dayData in data["days"]?.AsArray() ?? new JsonArray())
             {
                 var date = DateTime.Today.AddDays((int)dayData["offset"]);
@@ -315,7 +313,6 @@ public sealed class BackendServer : IAsyncDisposable
         public string TermsOfUseUrl { get; }
         public string OrdersStatus { get; }
         public string OrdersMessage { get; }
-        public int? OrdersHttpStatus { get; }
         public List<Day> Days { get; } = new();
 
         JsonObject CreateOrder(JsonObject template, DateTime date)

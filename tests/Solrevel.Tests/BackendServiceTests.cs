@@ -59,7 +59,7 @@ public class BackendServiceTests
         var order = today.Orders.Single(o => o.OrderId == "B-200");
         order.OrderDayDate = today.Date;
 
-        var started = DateTime.UtcNow.AddMinutes(-10);
+        var started = DateTime.UtcNow;
         var reply = await backend.AddStamp(new AddStampRequestFURLE(order, true, started));
 
         var stamped = reply.Days.Single(d => d.Date == DateTime.Today).Orders.Single(o => o.OrderId == "B-200");

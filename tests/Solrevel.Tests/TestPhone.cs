@@ -15,14 +15,25 @@ sealed class TestPhone : IDisposable
     {
         var data = JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "backend-data.json"))).AsObject();
         changeBackendData?.Invoke(data);
-        string dataPath = Path.Combine(_folder, "backend-data.json");
-        File.WriteAllText(dataPath, data.ToJsonString());
-        Backend = BackendServer.Start(FreePort(), dataPath);
+        File.WriteAllText(BackendDataPath, data.ToJsonString());
+        _port = FreePort();
+        Backend = BackendServer.Start(_port, BackendDataPath);
         Environment.SetEnvironmentVariable("TIMENET_BACKEND_URL", Backend.Url);
         Device = new AndroidDevice(DataFolder);
     }
 
-    public BackendServer Backend { get; }
+    readonly int _port;
+
+    string BackendDataPath => Path.Combine(_folder, "backend-data.json");
+
+    public BackendServer Backend { get; private set; }
+
+    /// <summary>The backend is restarted: it forgets its sessions and the changes made since its start.</summary>
+    public void RestartBackend()
+    {
+        Backend.DisposeAsync().AsTask().Wait();
+        Backend = BackendServer.Start(_port, BackendDataPath);
+    }
     public AndroidDevice Device { get; }
 
     /// <summary>The phone's storage for the app: its preferences and files.</summary>
