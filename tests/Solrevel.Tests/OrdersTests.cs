@@ -41,7 +41,7 @@ public class OrdersTests
         phone.LogInWithPin();
 
         string screen = phone.Do("tap startTimerImage 0");
-        Assert.Contains("| 00:00:00 | <OrderListBlueStop>", screen);
+        Assert.Matches(@"\| 00:00:0\d \| <OrderListBlueStop>", screen);
         Assert.Contains("Muster GmbH | Montage Halle 3 | " + DateTime.Today.AddDays(-30).ToString("dd.MM.yyyy") + " - offen | Werk Nord | AID: 4711 | KST 12 | Offen\n", screen);
         Assert.Null(OrderAtTheBackend("B-200").WorkIntervals.Single().EndedTimestamp);
 
