@@ -100,7 +100,6 @@ namespace Android.App
         public Application Application => Phone.Application;
         public LayoutInflater LayoutInflater => LayoutInflater.From(this);
         public bool IsFinishing { get; internal set; }
-        public bool IsDestroyed => State == LifecycleState.Destroyed;
 
         internal bool NoHistory
             => (Intent != null && Intent.Flags.HasFlag(ActivityFlags.NoHistory))
@@ -173,7 +172,6 @@ namespace Android.App
         internal bool Cancelable { get; set; } = true;
 
         public event EventHandler DismissEvent;
-        public event EventHandler CancelEvent;
 
         public void SetTitle(string title) => TitleText = title;
 
@@ -197,12 +195,7 @@ namespace Android.App
             DismissEvent?.Invoke(this, EventArgs.Empty);
         }
 
-        public void Cancel()
-        {
-            if (!IsShowing) return;
-            CancelEvent?.Invoke(this, EventArgs.Empty);
-            Dismiss();
-        }
+        public void Cancel() => Dismiss();
     }
 
     public class AlertDialog : Dialog

@@ -71,7 +71,10 @@ namespace Firebase.JobDispatcher
         public abstract bool OnStartJob(IJobParameters job);
         public abstract bool OnStopJob(IJobParameters job);
 
-        public void JobFinished(IJobParameters job, bool needsReschedule) => Jobs.Finished(job, needsReschedule);
+        /// <summary>The scheduler keeps recurring jobs scheduled; one-off jobs are gone once run.</summary>
+        public void JobFinished(IJobParameters job, bool needsReschedule)
+        {
+        }
     }
 
     public class FirebaseJobDispatcher : Java.Lang.Object
@@ -110,17 +113,12 @@ namespace Android.StandIn
     public static class Jobs
     {
         static readonly List<Job> Scheduled = new List<Job>();
-        static readonly List<string> Log = new List<string>();
 
         public static IReadOnlyList<Job> ScheduledJobs { get { lock (Scheduled) return Scheduled.ToList(); } }
-
-        /// <summary>What the jobs reported: "started TAG", "finished TAG", "finished TAG (reschedule)".</summary>
-        public static IReadOnlyList<string> Reports { get { lock (Log) return Log.ToList(); } }
 
         internal static void Clear()
         {
             lock (Scheduled) Scheduled.Clear();
-            lock (Log) Log.Clear();
         }
 
         internal static void Schedule(Job job)
@@ -133,18 +131,12 @@ namespace Android.StandIn
             }
         }
 
-        internal static void Finished(IJobParameters job, bool needsReschedule)
-        {
-            lock (Log) Log.Add("finished " + job.Tag + (needsReschedule ? " (reschedule)" : ""));
-        }
-
         /// <summary>Runs every scheduled job whose constraints hold, on the main thread, as the scheduler would.</summary>
         public static int RunDue()
         {
             var due = ScheduledJobs.Where(j => !j.Constraints.Contains(Constraint.OnAnyNetwork) || Phone.IsOnline).ToList();
             foreach (var job in due)
             {
-                lock (Log) Log.Add("started " + job.Tag);
                 Phone.RunOnMainThread(() => ((JobService)Activator.CreateInstance(job.Service)).OnStartJob(job));
                 if (!job.Recurring) lock (Scheduled) Scheduled.Remove(job);
             }

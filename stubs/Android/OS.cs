@@ -181,7 +181,6 @@ namespace Android.OS
     {
         readonly Dictionary<string, object> _values = new Dictionary<string, object>();
 
-        public bool ContainsKey(string key) => _values.ContainsKey(key);
         public void PutBoolean(string key, bool value) => _values[key] = value;
         public bool GetBoolean(string key) => _values.TryGetValue(key, out var v) && v is bool b && b;
         public void PutString(string key, string value) => _values[key] = value;

@@ -173,10 +173,7 @@ namespace Android.Support.V7.Widget
 
         public LinearLayoutManager(global::Android.Content.Context context, int orientation, bool reverseLayout)
         {
-            Orientation = orientation;
         }
-
-        public int Orientation { get; }
 
         public int FindFirstVisibleItemPosition() => RecyclerView?.FirstVisiblePosition ?? RecyclerView.NoPosition;
 

@@ -100,7 +100,6 @@ namespace Android.Views
         public Resources Resources => Context.Resources;
         public bool Enabled { get; set; } = true;
         public Drawable Background { get; set; }
-        public int BackgroundColor { get; private set; }
         public string ContentDescription { get; set; }
         public Java.Lang.Object Tag { get; set; }
         public Android.OS.IBinder WindowToken => null;
@@ -123,13 +122,7 @@ namespace Android.Views
             return true;
         }
 
-        internal bool HasClickHandler => Click != null;
-
-        public void SetBackgroundColor(Graphics.Color color)
-        {
-            BackgroundColor = color.ToArgb();
-            Background = new ColorDrawable(color);
-        }
+        public void SetBackgroundColor(Graphics.Color color) => Background = new ColorDrawable(color);
 
         public void SetBackgroundDrawable(Drawable drawable) => Background = drawable;
 

@@ -17,10 +17,7 @@ public class EditTests
     {
         var phone = new TestPhone();
         phone.Start();
-        phone.LogIn("anna", "Sommer2024");
-        phone.Do("tap termofuseconfirmbutton");
-        foreach (var pad in new[] { "enter", "confirm" })
-            foreach (var digit in "1234") phone.Do($"tap app_unlock_{pad}_button{digit}");
+        phone.LogInWithPin();
         Assert.StartsWith("== TimeTrackingView ==", phone.Do("tapitem calendar_view " + day));
         return phone;
     }

@@ -8,9 +8,6 @@ namespace Solrevel.Tests;
 /// <summary>Incompatible and optional app versions, the background refresh job, data across background and restart, error alerts.</summary>
 public class LifecycleTests
 {
-    static Order OrderAtTheBackend(string orderId)
-        => Mvx.Resolve<IBackendService>().GetOrders().Result.Days.Single(d => d.Date == DateTime.Today).Orders.Single(o => o.OrderId == orderId);
-
     [Fact]
     public void AnIncompatibleVersionKeepsTheStorePageOpenUntilTheAppsVersionChanges()
     {
@@ -84,7 +81,7 @@ public class LifecycleTests
         Assert.Contains("<OrderListBlueStop>", restarted);
         Assert.Contains(" | ↑ <unselected_date_item>", restarted);
         Assert.DoesNotContain("↑", phone.Do("wait 500"));
-        Assert.Single(OrderAtTheBackend("B-200").WorkIntervals);
+        Assert.Single(TestPhone.OrderOfTodayAtTheBackend("B-200").WorkIntervals);
     }
 
     [Fact]

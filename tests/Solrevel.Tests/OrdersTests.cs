@@ -9,9 +9,6 @@ namespace Solrevel.Tests;
 /// <summary>The time-tracking screen: days, orders of the selected day, starting and stopping the tracking, the outbox.</summary>
 public class OrdersTests
 {
-    static Order OrderAtTheBackend(string orderId)
-        => Mvx.Resolve<IBackendService>().GetOrders().Result.Days.Single(d => d.Date == DateTime.Today).Orders.Single(o => o.OrderId == orderId);
-
     [Fact]
     public void TheScreenShowsTheDaysAndTheOrdersOfTheSelectedDay()
     {
@@ -43,7 +40,7 @@ public class OrdersTests
         string screen = phone.Do("tap startTimerImage 0");
         Assert.Matches(@"\| 00:00:0\d \| <OrderListBlueStop>", screen);
         Assert.Contains("Muster GmbH | Montage Halle 3 | " + DateTime.Today.AddDays(-30).ToString("dd.MM.yyyy") + " - offen | Werk Nord | AID: 4711 | KST 12 | Offen\n", screen);
-        Assert.Null(OrderAtTheBackend("B-200").WorkIntervals.Single().EndedTimestamp);
+        Assert.Null(TestPhone.OrderOfTodayAtTheBackend("B-200").WorkIntervals.Single().EndedTimestamp);
 
         Assert.Contains("-- dialog: Fehler --", phone.Do("tap startTimerImage 0"));
         Assert.Contains("frühestens 2 Minuten nach dem Start", phone.Device.Screen);
@@ -60,7 +57,7 @@ public class OrdersTests
         string screen = phone.Do("tap startTimerImage 1");
 
         Assert.Contains("KST 12 | 01:30 | Offen | <OrderListGreenStart>", screen);
-        Assert.Equal(1.5, OrderAtTheBackend("A-100").WorkDuration.Value, 2);
+        Assert.Equal(1.5, TestPhone.OrderOfTodayAtTheBackend("A-100").WorkDuration.Value, 2);
     }
 
     [Fact]
@@ -76,6 +73,6 @@ public class OrdersTests
 
         screen = phone.Do("online");
         Assert.DoesNotContain("↑", screen);
-        Assert.Single(OrderAtTheBackend("B-200").WorkIntervals);
+        Assert.Single(TestPhone.OrderOfTodayAtTheBackend("B-200").WorkIntervals);
     }
 }

@@ -67,6 +67,11 @@ sealed class TestPhone : IDisposable
         return EnterPin("confirm", "1234");
     }
 
+    /// <summary>Today's order as the backend holds it, asked with the app's session through its BackendService.</summary>
+    public static Solrevel.Core.Order OrderOfTodayAtTheBackend(string orderId)
+        => MvvmCross.Platform.Mvx.Resolve<Solrevel.Core.IBackendService>().GetOrders().Result
+            .Days.Single(d => d.Date == DateTime.Today).Orders.Single(o => o.OrderId == orderId);
+
     static int FreePort()
     {
         var listener = new TcpListener(IPAddress.Loopback, 0);

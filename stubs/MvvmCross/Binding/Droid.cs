@@ -318,8 +318,6 @@ namespace MvvmCross.Droid.Support.V7.RecyclerView
 
         public ICommand ItemClick { get; set; }
 
-        public object GetItemAt(int position) => _adapter.GetRawItem(position);
-
         public bool PerformItemClick(int position)
         {
             var item = _adapter.GetRawItem(position);

@@ -28,9 +28,6 @@ namespace MvvmCross.Platform
         public static void RegisterType<TInterface, TType>() where TInterface : class where TType : class, TInterface
             => Register(typeof(TInterface), () => IocConstruct(typeof(TType)));
 
-        public static void RegisterType<TInterface>(Func<TInterface> constructor) where TInterface : class
-            => Register(typeof(TInterface), () => constructor());
-
         public static void RegisterSingleton<TInterface>(TInterface instance) where TInterface : class
             => Register(typeof(TInterface), () => instance);
 
@@ -73,12 +70,6 @@ namespace MvvmCross.Platform
         {
             if (TryResolve(typeof(T), out object resolved)) return (T)resolved;
             throw new MvxException("Failed to resolve type " + typeof(T).FullName);
-        }
-
-        public static object Resolve(Type type)
-        {
-            if (TryResolve(type, out object resolved)) return resolved;
-            throw new MvxException("Failed to resolve type " + type.FullName);
         }
 
         public static bool TryResolve<T>(out T resolved) where T : class
