@@ -25,9 +25,12 @@ namespace Android.StandIn
         public Type LauncherActivity
             => Phone.Package.Assembly.GetTypes().First(t => t.GetCustomAttribute<ActivityAttribute>()?.MainLauncher == true);
 
-        /// <summary>Other apps' activities (the browser, the store) are not on this phone: their URLs are noted.</summary>
+        /// <summary>Other apps' activities (the browser, the store) are not on this phone: their URLs are noted.
+        /// Outside an activity, an activity starts only in a new task.</summary>
         public void StartActivity(Intent intent, Activity from)
         {
+            if (from == null && !intent.Flags.HasFlag(ActivityFlags.NewTask))
+                throw new InvalidOperationException("Calling startActivity() from outside of an Activity context requires the FLAG_ACTIVITY_NEW_TASK flag.");
             if (intent.Component == null)
             {
                 lock (Phone.OpenedUrls) Phone.OpenedUrls.Add(intent.Data?.ToString());

@@ -3,6 +3,7 @@ using MvvmCross.Plugins.File;
 using QuasaDex.Data.Core.Caching;
 using QuasaDex.Data.Core.FileSystem;
 using QuasaDex.Data.Core.UserPreferences;
+using QuasaDex.Misc.Core.Backup;
 using Xunit;
 
 namespace Solrevel.Tests;
@@ -53,6 +54,31 @@ public sealed class DataLibraryTests : IDisposable
         Assert.Equal(new[] { false, false, false, true }, Enumerable.Range(0, 4).Select(i => _cache.TryGetObject("key" + i, out _)));
 
         await _cache.ClearAsync();
+        Assert.False(_files.FolderExists("cache"));
+    }
+
+    sealed class FileSystem : INMFileSystemService
+    {
+        public Func<string, long> Size;
+        public DateTime GetLastWriteTime(string filePath) => File.GetLastWriteTime(filePath);
+        public long GetFileSizeInBytes(string filePath) => Size(filePath);
+    }
+
+    [Fact]
+    public async Task FileCacheTrimsAgainAfterAFailedTrimAndClearsAfterARunningOne()
+    {
+        var fileSystem = new FileSystem { Size = path => throw new FileNotFoundException(path) };
+        var cache = new NMFileCacheService(_files, fileSystem, Mvx.Resolve<INMBackupService>());
+        cache.PutObject("key", Download("file"));
+        await Assert.ThrowsAsync<FileNotFoundException>(() => cache.TrimAsync());
+
+        using var gate = new ManualResetEventSlim();
+        fileSystem.Size = path => { gate.Wait(); return 1; };
+        var trim = cache.TrimAsync();
+        var clear = cache.ClearAsync();
+        gate.Set();
+        await trim;
+        await clear;
         Assert.False(_files.FolderExists("cache"));
     }
 

@@ -7,6 +7,7 @@ using QuasaDex.Misc.Core.ExtensionMethods;
 using QuasaDex.Misc.Core.Logging;
 using QuasaDex.Misc.Core.Timer;
 using QuasaDex.Misc.Core.TimeOfDay;
+using QuasaDex.Misc.Core.Url;
 using QuasaDex.Misc.Core.WeakReferences;
 using Xunit;
 
@@ -81,8 +82,7 @@ public class MiscLibraryTests
 
         await kept;
         await Assert.ThrowsAnyAsync<OperationCanceledException>(() => cancelled);
-        var failed = await Assert.ThrowsAsync<AggregateException>(() => collapser.RunCollapsed("sync", () => throw new InvalidOperationException()));
-        Assert.IsType<InvalidOperationException>(failed.GetBaseException());
+        await Assert.ThrowsAsync<InvalidOperationException>(() => collapser.RunCollapsed("sync", () => throw new InvalidOperationException()));
     }
 
     [Fact]
@@ -147,6 +147,16 @@ public class MiscLibraryTests
     }
 
     static T Result<T>(Task<T> task) => task.Wait(2000) ? task.Result : throw new TimeoutException();
+
+    [Fact]
+    public void AUrlOpensAlsoWhenNoActivityIsLeft()
+    {
+        using var phone = new TestPhone();
+        phone.Start();
+        phone.Do("back");
+        Mvx.Resolve<INMUrlHelperService>().OpenUrl("https://www.example.com/timenet");
+        Assert.Contains("-> opened https://www.example.com/timenet", phone.Do("wait 0"));
+    }
 
     [Fact]
     public void InfoAlertAsyncIsConfirmedByItsButton()

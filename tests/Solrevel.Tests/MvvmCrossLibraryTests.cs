@@ -1,6 +1,8 @@
 using System.Collections;
 using Android.OS;
+using Android.Widget;
 using Android.Support.V4.App;
+using MvvmCross.Binding.Bindings.Target.Construction;
 using MvvmCross.Core.ViewModels;
 using MvvmCross.Core.Views;
 using MvvmCross.Platform;
@@ -12,12 +14,18 @@ using Xunit;
 
 namespace Solrevel.Tests;
 
-/// <summary>QuasaDex.MvvmCross: section items, IndexOf, the fragment navigation stack, fragment hosts and the fragment loader.</summary>
+/// <summary>QuasaDex.MvvmCross: section items, IndexOf, the fragment navigation stack, fragment hosts, the fragment loader and the text binding of QuasaDex.Resources.</summary>
 public class MvvmCrossLibraryTests
 {
     class PageViewModel : NMViewModel { }
 
     class PageFragment : NMSupportFragment { }
+
+    class CountingViewModel : NMViewModel
+    {
+        public int Appearances;
+        public override void OnViewModelWillAppear() => Appearances++;
+    }
 
     class Host : NMHostSupportFragment
     {
@@ -119,11 +127,12 @@ public class MvvmCrossLibraryTests
     }
 
     [Fact]
-    public void AHostThatAcceptsARequestGetsItsFragment()
+    public void AHostThatAcceptsARequestGetsItsFragmentAndAppearsOnlyWhileShown()
     {
         var (phone, fragments) = PhoneWithPages();
         using var _ = phone;
-        var host = new Host { ViewModel = new PageViewModel() };
+        var viewModel = new CountingViewModel();
+        var host = new Host { ViewModel = viewModel };
         fragments.BeginTransaction().Add(host, "host").Commit();
         phone.Do("wait 0");
 
@@ -131,6 +140,23 @@ public class MvvmCrossLibraryTests
         phone.Do("wait 0");
 
         Assert.IsType<PageFragment>(Assert.Single(host.Shown));
+        fragments.BeginTransaction().Hide(host).Commit();
+        phone.Do("home");
+        phone.Do("resume");
+        Assert.Equal(1, viewModel.Appearances);
+    }
+
+    [Fact]
+    public void SpannableTextBindingShowsTheTextAndClearsItWhenTheTextIsGone()
+    {
+        var (phone, _) = PhoneWithPages();
+        using var _phone = phone;
+        var textView = new TextView(Mvx.Resolve<IMvxAndroidCurrentTopActivity>().Activity);
+        var binding = Mvx.Resolve<IMvxTargetBindingFactoryRegistry>().CreateBinding(textView, "SpannableText");
+        binding.SetValue("Hallo");
+        Assert.Equal("Hallo", textView.Text);
+        binding.SetValue(null);
+        Assert.Equal("", textView.Text);
     }
 
     [Fact]

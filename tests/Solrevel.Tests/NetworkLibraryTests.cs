@@ -38,6 +38,10 @@ public class NetworkLibraryTests
         auth.PrepareHttpRequestMessageWithInlineBasicAuth(plain);
         Assert.Equal("https://x.de/api?mail=a@x.de", plain.RequestUri.AbsoluteUri);
         Assert.Null(plain.Headers.Authorization);
+        var port = new HttpRequestMessage(HttpMethod.Get, "https://x.de:8443/api?mail=a@x.de");
+        auth.PrepareHttpRequestMessageWithInlineBasicAuth(port);
+        Assert.Equal("https://x.de:8443/api?mail=a@x.de", port.RequestUri.AbsoluteUri);
+        Assert.Null(port.Headers.Authorization);
     }
 
     [Fact]

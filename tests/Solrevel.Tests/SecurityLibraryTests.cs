@@ -62,8 +62,10 @@ public class SecurityLibraryTests
         Assert.True(verifier.IsHostnameValidForPattern("API.timenet.test", Host));
         Assert.True(verifier.IsHostnameValidForPattern(Host, "*.timenet.test"));
         Assert.False(verifier.IsHostnameValidForPattern("v1." + Host, "*.timenet.test"));
-        Assert.True(verifier.IsHostnameValidForPattern(Host, "api.*"));
+        Assert.True(verifier.IsHostnameValidForPattern("api.test", "api.*"));
+        Assert.False(verifier.IsHostnameValidForPattern(Host, "api.*"));
         Assert.True(verifier.IsHostnameValidForPattern(Host, "a*.timenet.test"));
+        Assert.False(verifier.IsHostnameValidForPattern("api.v1.timenet.test", "a*.timenet.test"));
         Assert.False(verifier.IsHostnameValidForPattern(Host, "*pi.timenet.test"));
         Assert.False(verifier.IsHostnameValidForPattern(Host, "*.*.test"));
     }

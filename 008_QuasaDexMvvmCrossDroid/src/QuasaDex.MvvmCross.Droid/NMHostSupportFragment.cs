@@ -81,7 +81,7 @@ namespace QuasaDex.MvvmCross.Droid
 
 			base.OnStart();
 			
-			if (_wasFragmentVisibleBeforeDestroy)
+			if (_wasFragmentVisibleBeforeDestroy && !IsHidden)
 			{
 				NotifyOnShown();
 			}

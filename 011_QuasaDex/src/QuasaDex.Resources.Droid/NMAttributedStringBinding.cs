@@ -31,6 +31,10 @@ namespace QuasaDex.Resources.Droid
 				var service = Mvx.Resolve<INMAttributedStringService>();
 				textView.SetText(service.GetSpannableString(text), TextView.BufferType.Spannable);
             }
+            else if (textView != null)
+            {
+                textView.Text = text;
+            }
         }
     }
 }

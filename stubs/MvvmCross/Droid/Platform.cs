@@ -160,6 +160,7 @@ namespace MvvmCross.Droid.Views
         public virtual void Show(MvxViewModelRequest request)
         {
             var intent = Mvx.Resolve<IMvxAndroidViewsContainer>().GetIntentFor(request);
+            if (Activity == null) intent.AddFlags(ActivityFlags.NewTask);
             ((Context)Activity ?? Mvx.Resolve<IMvxAndroidGlobals>().ApplicationContext).StartActivity(intent);
         }
 

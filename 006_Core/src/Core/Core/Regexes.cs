@@ -49,7 +49,7 @@ namespace QuasaDex.Misc.Core
         /// <summary>
         /// Regular expression for email Addresses according to https://de.wikipedia.org/wiki/E-Mail-Adresse#Grammatikalische_Definition. No WebDAV or group names.
         /// </summary>
-        public static readonly Regex FormallyCorrectEMailAddress = new Regex("[a-zA-Z0-9!#$%&'*+/=?^_`{|}~-]+(?:\\.[a-zA-Z0-9!#$%&'*+/=?^_`{|}~-]+)*@(?:[a-zA-Z0-9](?:[a-zA-Z0-9-]*[a-zA-Z0-9])?\\.)+[a-zA-Z0-9](?:[a-zA-Z0-9-]*[a-zA-Z0-9])?");
+        public static readonly Regex FormallyCorrectEMailAddress = new Regex("^[a-zA-Z0-9!#$%&'*+/=?^_`{|}~-]+(?:\\.[a-zA-Z0-9!#$%&'*+/=?^_`{|}~-]+)*@(?:[a-zA-Z0-9](?:[a-zA-Z0-9-]*[a-zA-Z0-9])?\\.)+[a-zA-Z0-9](?:[a-zA-Z0-9-]*[a-zA-Z0-9])?$");
         /// <summary>
         /// Regular expression to test for a formally valid email address (so far)
         /// </summary>

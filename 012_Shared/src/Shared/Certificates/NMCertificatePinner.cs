@@ -96,9 +96,10 @@ namespace QuasaDex.Security.Shared.Certificates
                 return firstHostnameDotIndex == -1 || !(firstHostnameDotIndex < hostname.Length - subpattern.Length);
             }
 
-            //in case of sub.* the hostname must also start with the part before the wildcard
+            //in case of sub.* the hostname must also start with the part before the wildcard, and the wildcard can't match '.'
             var patternStart = pattern.Substring(0, asteriskIndex);
-            return string.Compare(hostname, 0, patternStart, 0, patternStart.Length, true, System.Globalization.CultureInfo.InvariantCulture) == 0;
+            return hostnameComparisonIndex >= patternStart.Length && hostname.IndexOf('.', patternStart.Length, hostnameComparisonIndex - patternStart.Length) == -1
+                && string.Compare(hostname, 0, patternStart, 0, patternStart.Length, true, System.Globalization.CultureInfo.InvariantCulture) == 0;
         }
     }
 }

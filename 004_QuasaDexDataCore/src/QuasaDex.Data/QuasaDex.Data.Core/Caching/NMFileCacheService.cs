@@ -133,51 +133,56 @@ namespace QuasaDex.Data.Core.Caching
                 {
                     _currentFilesystemTask = Task.Run(() =>
                         {
-                            // Create a sortable structure
-                            var pathsForDateTimeKeys = new Dictionary<string, string>();
-                            long currentCacheSizeInBytes = 0;
-
-                            if (_fileStore.FolderExists(CacheDirectory))
+                            try
                             {
-                                foreach (var path in _fileStore.GetFilesIn(CacheDirectory))
+                                // Create a sortable structure
+                                var pathsForDateTimeKeys = new Dictionary<string, string>();
+                                long currentCacheSizeInBytes = 0;
+
+                                if (_fileStore.FolderExists(CacheDirectory))
                                 {
-                                    var accessInfo = _fileHelperService.GetLastWriteTime(path);                                    
-                                    pathsForDateTimeKeys.Add(UnixTimestampFromDateTime(accessInfo) + System.IO.Path.GetFileName(path), path);
-
-                                    // Total up size for later
-                                    currentCacheSizeInBytes += _fileHelperService.GetFileSizeInBytes (path);
-                                }
-
-                                // Delete LRU entries if we're over the max
-                                if (currentCacheSizeInBytes > MaxCacheSizeInBytes)
-                                {                                                                                                           
-                                    var olderKeys = pathsForDateTimeKeys.Keys.OrderByDescending(p => p).ToList();
-
-                                    // Keep the newest entries up to half the max, remove the older ones
-                                    long sizeOfRemovedItemsInBytes = 0;
-
-                                    foreach (var key in olderKeys)
+                                    foreach (var path in _fileStore.GetFilesIn(CacheDirectory))
                                     {
-                                        string path;
-                                        if (pathsForDateTimeKeys.TryGetValue(key, out path))
-                                        {
-                                            // Add up sizes as we go through the files
-                                            long pathSize = _fileHelperService.GetFileSizeInBytes (path);
-                                            sizeOfRemovedItemsInBytes += pathSize;
+                                        var accessInfo = _fileHelperService.GetLastWriteTime(path);                                    
+                                        pathsForDateTimeKeys.Add(UnixTimestampFromDateTime(accessInfo) + System.IO.Path.GetFileName(path), path);
 
-                                            // Remove files once we're past half the max
-                                            if(sizeOfRemovedItemsInBytes > (MaxCacheSizeInBytes / 2))
+                                        // Total up size for later
+                                        currentCacheSizeInBytes += _fileHelperService.GetFileSizeInBytes (path);
+                                    }
+
+                                    // Delete LRU entries if we're over the max
+                                    if (currentCacheSizeInBytes > MaxCacheSizeInBytes)
+                                    {                                                                                                           
+                                        var olderKeys = pathsForDateTimeKeys.Keys.OrderByDescending(p => p).ToList();
+
+                                        // Keep the newest entries up to half the max, remove the older ones
+                                        long sizeOfRemovedItemsInBytes = 0;
+
+                                        foreach (var key in olderKeys)
+                                        {
+                                            string path;
+                                            if (pathsForDateTimeKeys.TryGetValue(key, out path))
                                             {
-                                                _fileStore.DeleteFile(path);
+                                                // Add up sizes as we go through the files
+                                                long pathSize = _fileHelperService.GetFileSizeInBytes (path);
+                                                sizeOfRemovedItemsInBytes += pathSize;
+
+                                                // Remove files once we're past half the max
+                                                if(sizeOfRemovedItemsInBytes > (MaxCacheSizeInBytes / 2))
+                                                {
+                                                    _fileStore.DeleteFile(path);
+                                                }
                                             }
                                         }
                                     }
                                 }
                             }
-
-                            lock (_currentFilesystemTaskLock)
+                            finally
                             {
-                                _currentFilesystemTask = null;
+                                lock (_currentFilesystemTaskLock)
+                                {
+                                    _currentFilesystemTask = null;
+                                }
                             }
                         });
                     return _currentFilesystemTask;
@@ -197,7 +202,8 @@ namespace QuasaDex.Data.Core.Caching
             {
                 if (_currentFilesystemTask != null)
                 {
-                    return _currentFilesystemTask;
+                    // Clear once the running task has finished
+                    return _currentFilesystemTask.ContinueWith(previousTask => ClearAsync()).Unwrap();
                 }
                 else
                 {

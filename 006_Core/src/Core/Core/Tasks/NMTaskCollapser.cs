@@ -79,10 +79,12 @@ namespace QuasaDex.Misc.Core
             var continuationSpecificCancellationTokenSource = new CancellationTokenSource();
 
             // fires alongside the outer cancellation token.
-            cancellationToken.Register(() => continuationSpecificCancellationTokenSource.Cancel());
+            var registration = cancellationToken.Register(() => continuationSpecificCancellationTokenSource.Cancel());
 
             return baseTask.ContinueWith(previousTask =>
             {
+                registration.Dispose();
+
                 if (onContinue != null)
                 {
                     onContinue();
@@ -93,7 +95,7 @@ namespace QuasaDex.Misc.Core
                     case TaskStatus.RanToCompletion:
                         return previousTask.Result;
                     case TaskStatus.Faulted:
-                        throw previousTask.Exception;
+                        throw previousTask.Exception.InnerException;
                     case TaskStatus.Canceled:
                         continuationSpecificCancellationTokenSource.Cancel();
 

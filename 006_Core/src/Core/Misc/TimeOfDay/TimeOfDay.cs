@@ -138,7 +138,7 @@ namespace QuasaDex.Misc.Core.TimeOfDay
 		/// <returns>TimeOfDay instance.</returns>
 		public static TimeOfDay Parse(string timeOfDayString)
 		{
-			var components = timeOfDayString.Split(':');
+			var components = (timeOfDayString ?? string.Empty).Split(':');
 			int hours;
 			int minutes;
 			if (components.Length == 2)

@@ -21,7 +21,7 @@ namespace QuasaDex.Misc.Core.Logging
         {
             if (LoggingEnabled)
             {
-                Mvx.Trace("[QuasaDex.{0}: {1}", tag, string.Format(message, args));
+                Mvx.Trace("[QuasaDex.{0}: {1}", tag, args.Length > 0 ? string.Format(message, args) : message);
             }
         }
     }

@@ -21,6 +21,7 @@ namespace QuasaDex.Misc.Droid
         public void OpenUrl(string url)
         {
             var intent = new Intent(Intent.ActionView, Android.Net.Uri.Parse(url));
+            intent.AddFlags(ActivityFlags.NewTask); // the application context starts activities in a new task only
             Context context = Mvx.Resolve<IMvxAndroidCurrentTopActivity>().Activity ?? Mvx.Resolve<IMvxAndroidGlobals>().ApplicationContext;
             context.StartActivity(intent);
         }

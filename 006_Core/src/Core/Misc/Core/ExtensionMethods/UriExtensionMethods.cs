@@ -61,7 +61,7 @@ namespace QuasaDex.Misc.Core.ExtensionMethods
                         string key = Uri.UnescapeDataString(keyValue[0]);
                         string value = Uri.UnescapeDataString(keyValue[1]);
 
-                        parameters.Add(key, value);
+                        parameters[key] = value;
                     }
                 }
             }
@@ -95,7 +95,7 @@ namespace QuasaDex.Misc.Core.ExtensionMethods
         {
             if (url.Contains("?" + key + "=") || url.Contains("&" + key + "="))
             {
-                return System.Text.RegularExpressions.Regex.Replace(url, "([?&]" + key + ")=[^?&]+", "$1=" + value);
+                return System.Text.RegularExpressions.Regex.Replace(url, "([?&]" + key + ")=[^?&]*", "$1=" + value);
             }
             else
             {

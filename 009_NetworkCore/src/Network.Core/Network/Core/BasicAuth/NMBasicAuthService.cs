@@ -8,7 +8,7 @@ namespace QuasaDex.Network.Core.BasicAuth
 {
     public class NMBasicAuthService : INMBasicAuthService
     {
-        static string BasicAuthenticationRegex { get; } = @"(?<=[(http)(https)]://)(.*):(.*)(?=@)";
+        static string BasicAuthenticationRegex { get; } = @"(?<=[(http)(https)]://)([^/]*):([^/]*)(?=@)";
 
         public AuthenticationHeaderValue GetBasicAuthHeader(string username, string password)
         {

@@ -58,7 +58,11 @@ namespace QuasaDex.Network.Core.DataTransferMonitor
                     await Task.Delay(DelayBeforeActuallyHidingIndicatorInMs, token);
                     token.ThrowIfCancellationRequested();
 
-                    UpdateDataTransferIndicatorVisibility(false);
+                    // Hide on the main thread, unless a new transfer has started there meanwhile
+                    Mvx.Resolve<IMvxMainThreadDispatcher>().RequestMainThreadAction(() =>
+                    {
+                        if (!token.IsCancellationRequested) UpdateDataTransferIndicatorVisibility(false);
+                    });
                 });
             }
         }
