@@ -1,6 +1,7 @@
 using System.Globalization;
 using System.Runtime.Serialization;
 using MvvmCross.Platform;
+using Newtonsoft.Json;
 using QuasaDex.Resources.Core.I18n;
 using Solrevel.Core;
 using Solrevel.iOS;
@@ -26,6 +27,14 @@ public class CoreHelpersTests
         var read = (DeleteTimeRequestFURLE)serializer.ReadObjectFromString(serializer.WriteObjectToString(request));
         Assert.Equal("A-1", read.OrderId);
         Assert.Equal(new DateTime(2024, 5, 6), read.OrderDayDateTime);
+    }
+
+    [Fact]
+    public void LoginAndResetRepliesWithAnExplicitNullKeepTheirStatus()
+    {
+        Assert.Equal(LoginResultStatus.OK, JsonConvert.DeserializeObject<LoginResultJSON>("{\"status\":\"ok\",\"access_token\":\"abc\",\"error\":null}").Status);
+        Assert.Equal(LoginResultStatus.Failure, JsonConvert.DeserializeObject<LoginResultJSON>("{\"status\":null,\"error\":\"failed\"}").Status);
+        Assert.Equal(ResetPasswordResultStatus.OK, JsonConvert.DeserializeObject<ResetPasswordResultJSON>("{\"status\":\"ok\",\"error\":null}").Status);
     }
 
     [Fact]

@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Reflection;
 using MvvmCross.Core.Navigation;
 using MvvmCross.Core.ViewModels;
@@ -122,7 +123,7 @@ public class EditTests
 
     // The rules, on the view model as the time-tracking screen opens it, with the services it talks to faked.
 
-    class Fake : DispatchProxy
+    internal class Fake : DispatchProxy
     {
         public Func<string, object[], object> Handler;
 
@@ -231,7 +232,31 @@ public class EditTests
         absenceOnly.CurrentAbsenceTypeDescription = absenceOnly.GetAbsenceTypeDescriptionForPosition(1);
         absenceOnly.AbsenceTime = new TimeSpan(4, 30, 0);
         absenceOnly.SaveCommand.Execute();
-        string sent = Sent(Assert.IsType<SetAbsenceTimeRequestFURLE>(Assert.Single(_outbox)));
-        Assert.Contains("absenceId=2&absenceDuration=" + 4.5.ToString() + "&", sent);
+        var phoneCulture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE"); // a phone set to German sends the same number
+        try
+        {
+            string sent = Sent(Assert.IsType<SetAbsenceTimeRequestFURLE>(Assert.Single(_outbox)));
+            Assert.Contains("absenceId=2&absenceDuration=4.5&", sent);
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = phoneCulture;
+        }
+    }
+
+    [Fact]
+    public void AnAbsenceOfATypeNoLongerKnownOpensAndIsSavedUnderTheTypeChosen()
+    {
+        var order = OrderOfYesterday();
+        order.AbsenceType = "Betriebsurlaub";
+        order.AbsenceDuration = 8;
+        var viewModel = Open(order);
+        Assert.Equal(TimeTrackingType.AbsenceTime, viewModel.CurrentPagerTab);
+        Assert.False(viewModel.CancelCommand.CanExecute());
+
+        viewModel.CurrentAbsenceTypeDescription = "Urlaub";
+        viewModel.SaveCommand.Execute();
+        Assert.Contains("absenceId=1&absenceDuration=8&", Sent(Assert.IsType<SetAbsenceTimeRequestFURLE>(Assert.Single(_outbox))));
     }
 }

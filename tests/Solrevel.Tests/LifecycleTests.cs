@@ -49,10 +49,17 @@ public class LifecycleTests
         phone.Do("jobdriver on");
         Assert.Contains("-- dialog: Hintergrundaktualisierung nicht verfügbar --", screen);
 
+        // back in the foreground, however long the app was away, the job is scheduled
+        phone.Do("home");
+        GC.Collect();
+        GC.WaitForPendingFinalizers();
+        Assert.Contains("-- dialog: Hintergrundaktualisierung aktiv --", phone.Do("resume"));
+        phone.Do("button OK");
+        Assert.Contains(Android.StandIn.Jobs.ScheduledJobs, job => job.Tag == Solrevel.Droid.SyncDataJob.JobTag);
+
         phone.Device.Quit();
         phone.Start();
-        Assert.Contains("-- dialog: Hintergrundaktualisierung aktiv --", phone.EnterPin("enter", "1234"));
-        phone.Do("button OK");
+        Assert.DoesNotContain("-- dialog", phone.EnterPin("enter", "1234"));
 
         // the same user stamps B-200 elsewhere; the job brings it to the screen
         Mvx.Resolve<IBackendService>().AddStamp(new AddStampRequestFURLE(new Order { OrderId = "B-200" }, true, DateTime.UtcNow)).Wait();

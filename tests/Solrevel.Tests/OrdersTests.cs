@@ -1,6 +1,8 @@
 using System.Globalization;
 using System.Text.Json.Nodes;
+using MvvmCross.Core.Views;
 using MvvmCross.Platform;
+using MvvmCross.Platform.Droid.Platform;
 using Solrevel.Core;
 using Xunit;
 
@@ -21,6 +23,7 @@ public class OrdersTests
         Assert.Contains("lastUpdate TextView \"Aktualisiert: ", screen);
         Assert.Contains("[0] Beispiel AG | Wartung | ", screen);
         Assert.Contains("[1] Muster GmbH | Montage Halle 3 | ", screen);
+        Assert.False(((TimeTrackingViewModel)((IMvxView)Mvx.Resolve<IMvxAndroidCurrentTopActivity>().Activity).ViewModel).ShowNoOrdersAvailableLabel);
 
         screen = phone.Do("tapitem calendar_view 0");
         Assert.Contains("[0] " + DateTime.Today.AddDays(-1).ToString("ddd | dd", new CultureInfo("de-DE")) + " <selected_date_item>", screen);

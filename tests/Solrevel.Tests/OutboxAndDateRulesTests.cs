@@ -1,11 +1,13 @@
 using MvvmCross.Platform;
 using MvvmCross.Plugins.File;
+using MvvmCross.Plugins.Messenger;
+using QuasaDex.Network.Core.Reachability;
 using Solrevel.Core;
 using Xunit;
 
 namespace Solrevel.Tests;
 
-/// <summary>The outbox's order and storage, and the date handling of the backend's timestamps.</summary>
+/// <summary>The outbox's order, storage and sending, and the date handling of the backend's timestamps.</summary>
 public class OutboxAndDateRulesTests
 {
     static readonly DateTime Day = new DateTime(2026, 3, 2);
@@ -54,6 +56,32 @@ public class OutboxAndDateRulesTests
         {
             Directory.Delete(folder, true);
         }
+    }
+
+    [Fact]
+    public async Task AnItemWithoutAReplyIsKeptForTheNextRunInsteadOfBeingSentAgainAndAgain()
+    {
+        Mvx.Reset();
+        Mvx.RegisterSingleton<IMvxMessenger>(new MvxMessengerHub());
+        var order = OrderOn(Day);
+        int sent = 0;
+        Func<string, object[], object> online = (name, args) => name.StartsWith("get_Is") ? true : name == "IsInternetConnectionAvailableAsync" ? Task.FromResult(true) : null;
+        var service = new OutboxService(
+            EditTests.Fake.Of<IApplicationLifecycleMessageHandler>(online), EditTests.Fake.Of<IAppVersionCompatibilityService>(online),
+            EditTests.Fake.Of<IFileService>(online),
+            EditTests.Fake.Of<IBackendService>((name, args) => ++sent switch
+            {
+                1 => Task.FromResult<GetOrdersResultJSON>(null),
+                2 => throw new HttpRequestException("connection refused"),
+                _ => Task.FromResult(new GetOrdersResultJSON())
+            }),
+            EditTests.Fake.Of<INMReachabilityService>(online), EditTests.Fake.Of<ICompanyDataService>((name, args) => name == "GetOrderById" ? order : null),
+            EditTests.Fake.Of<IExceptionReportingService>(online), EditTests.Fake.Of<ILoginDataService>(online));
+
+        await service.AddOutboxItem(new AddStampRequestFURLE(order, true, Day.AddHours(8)));
+        Assert.Equal((1, 1), (sent, service.NumberOfItemsInOutbox()));
+        await service.ProcessOutbox(); // the backend cannot be reached
+        Assert.Equal((2, 1), (sent, service.NumberOfItemsInOutbox()));
     }
 
     [Fact]

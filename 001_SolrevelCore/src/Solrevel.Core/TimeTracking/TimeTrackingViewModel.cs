@@ -185,6 +185,7 @@ namespace Solrevel.Core
 
         private void SelectItemForDate(DateTime date)
         {
+            OrdersForSelectedDay = new List<Order>(); // no orders shown unless the date is in the list
             foreach (HorizontalDateListViewItem item in DayItems)
             {
                 if (item.Day.Date == date)
@@ -259,7 +260,7 @@ namespace Solrevel.Core
             set
             {
                 _OrdersAreLoading = value;
-                ShowNoOrdersAvailableLabel = !_OrdersAreLoading;
+                ShowNoOrdersAvailableLabel = !_OrdersAreLoading && OrdersAreEmpty;
 
                 RaisePropertyChanged(() => OrdersAreLoading);
             }

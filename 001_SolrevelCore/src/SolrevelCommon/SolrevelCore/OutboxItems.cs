@@ -154,12 +154,15 @@ namespace Solrevel.Core
 
         public bool ContainsItemForOrder(Order order)
         {
-            var stamps = StampRequests.Values.Where(arg => arg.OrderId == order.OrderId && arg.TimeStamp.Date == order.OrderDayDate);
-            var worktimes = WorkTimeRequests.Values.Where(arg => arg.OrderId == order.OrderId && arg.StartedTimeStamp.Date == order.OrderDayDate);
-            var absenceTimes = AbsenceTimeRequests.Values.Where(arg => arg.OrderId == order.OrderId && arg.OrderDayDateTime == order.OrderDayDate);
-            var deleteTimes = DeleteTimeRequests.Values.Where(arg => arg.OrderId == order.OrderId && arg.OrderDayDateTime == order.OrderDayDate);
+            lock (this._lockObject)
+            {
+                var stamps = StampRequests.Values.Where(arg => arg.OrderId == order.OrderId && arg.TimeStamp.Date == order.OrderDayDate);
+                var worktimes = WorkTimeRequests.Values.Where(arg => arg.OrderId == order.OrderId && arg.StartedTimeStamp.Date == order.OrderDayDate);
+                var absenceTimes = AbsenceTimeRequests.Values.Where(arg => arg.OrderId == order.OrderId && arg.OrderDayDateTime == order.OrderDayDate);
+                var deleteTimes = DeleteTimeRequests.Values.Where(arg => arg.OrderId == order.OrderId && arg.OrderDayDateTime == order.OrderDayDate);
 
-            return stamps.Count() > 0 || worktimes.Count() > 0 || absenceTimes.Count() > 0 || deleteTimes.Count() > 0;
+                return stamps.Count() > 0 || worktimes.Count() > 0 || absenceTimes.Count() > 0 || deleteTimes.Count() > 0;
+            }
         }
 
         public OutboxItems Clone()

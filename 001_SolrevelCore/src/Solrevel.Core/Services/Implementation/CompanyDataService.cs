@@ -290,7 +290,7 @@ namespace Solrevel.Core
 
                 _optionalUpdateVersionCheckService.AvailableVersion = ordersResult.ServerVersion;
 
-                _userPreferencesService.PutString(LastUpdateKey, DateTime.UtcNow.ToString());
+                _userPreferencesService.PutString(LastUpdateKey, DateTime.UtcNow.ToString("o"));
 
                 return ordersResult;
             }
@@ -354,7 +354,7 @@ namespace Solrevel.Core
                 return new DateTime();
             }
 
-            return DateTime.Parse(lastUpdateString);
+            return DateTime.Parse(lastUpdateString, null, System.Globalization.DateTimeStyles.RoundtripKind);
         }
     }
 }

@@ -24,6 +24,7 @@ namespace Solrevel.Core
 
         private MvxSubscriptionToken _internetConnectionChangedSubscriptionToken;
         private bool _isProcessingOutbox;
+        private bool _hasOutboxItemToRetryLater;
 
         private OutboxItems _outboxItems;
 
@@ -144,7 +145,7 @@ namespace Solrevel.Core
                 Mvx.Trace("Exception occurred while processing outbox. Number of items left: {0} Exception: {1}",
                     NumberOfItemsInOutbox(), exception);
 
-                throw;
+                _alertService.ShowExceptionAlert(exception, false); // an async void handler must not rethrow
             }
 
         }
@@ -180,7 +181,7 @@ namespace Solrevel.Core
                 Mvx.Trace("Exception occurred while processing outbox. Number of items left: {0} Exception: {1}",
                     NumberOfItemsInOutbox(), exception);
 
-                throw;
+                _alertService.ShowExceptionAlert(exception, false); // an async void handler must not rethrow
             }
 
         }
@@ -195,8 +196,9 @@ namespace Solrevel.Core
             {
                 Mvx.Trace("Will loop over outbox items. Number of items: {0}", NumberOfItemsInOutbox());
                 _isProcessingOutbox = true;
+                _hasOutboxItemToRetryLater = false;
 
-                while (_outboxItems.Count > 0)
+                while (_outboxItems.Count > 0 && !_hasOutboxItemToRetryLater)
                 {
                     try
                     {
@@ -238,6 +240,7 @@ namespace Solrevel.Core
                             Mvx.Trace("Exception occurred while writing outbox items to disk. Number of items left: {0} Exception: {1}",
                                 NumberOfItemsInOutbox(), exception);
 
+                            _isProcessingOutbox = false;
                             throw;
                         }
 
@@ -310,6 +313,11 @@ namespace Solrevel.Core
             {
                 incompatibleAppVersionException = exception;
             }
+            catch(System.Net.Http.HttpRequestException exception)
+            {
+                // No reply from the backend: the item is kept (see below)
+                Mvx.Trace("No reply from backend on outbox item request: {0}", exception);
+            }
 
             Mvx.Trace("Result received from backend on outbox item request: {0}", result);
 
@@ -338,6 +346,7 @@ namespace Solrevel.Core
                 //  Re-append outbox item to deferredQueue (i.e., try again later)
                 Mvx.Trace("Re-appending outbox item to queue");
                 _outboxItems.AddOutboxItem(nextItem);
+                _hasOutboxItemToRetryLater = true;
             }
 
             RaiseOutboxChanged();

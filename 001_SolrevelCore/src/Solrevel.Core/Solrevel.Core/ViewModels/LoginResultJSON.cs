@@ -98,6 +98,8 @@ namespace Solrevel.Core
 
         LoginResultStatus LoginResultStatusWithString(string statusString)
         {
+            if (statusString == null) // an explicit null leaves the status as read so far
+                return Status;
             if (statusString.ToLower() == _kStatusOKString)
                 return LoginResultStatus.OK;
             else if (statusString.ToLower() == _kStatusChangePwString)

@@ -64,6 +64,7 @@ namespace Solrevel.Core
 		}
 		
 		ResetPasswordResultStatus ResetPasswordResultStatusWithString(string statusString) {
+			if(statusString == null) 									return Status; // an explicit null leaves the status as read so far
 			if(statusString.ToLower () == _kStatusOKString) 			return ResetPasswordResultStatus.OK;
 			else if(statusString.ToLower () == _kStatusFailureString) 	return ResetPasswordResultStatus.Failure;
 

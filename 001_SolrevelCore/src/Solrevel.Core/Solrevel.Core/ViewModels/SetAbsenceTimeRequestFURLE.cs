@@ -41,7 +41,7 @@ namespace Solrevel.Core
 				{ "orderId", _orderId },
 				{ "startedTimeStamp", SaveAssign.CreateDateTimeStringInUTCFromDateTime(_orderDayDateTime, "yyyy'-'MM'-'dd'T'HH':'mm':'ss%K")},
 				{ "absenceId", _absenceId.ToString () },
-				{ "absenceDuration", _absenceDuration.ToString () },
+				{ "absenceDuration", _absenceDuration.ToString (System.Globalization.CultureInfo.InvariantCulture) },
 				{ "comment", _comment }
 			};	
 		}

@@ -33,6 +33,7 @@ namespace Solrevel.Droid
 
         FirebaseJobDispatcher _jobDispatcher;
         private bool _hasSchedulingFailed = false;
+        private MvxSubscriptionToken _appWillEnterForegroundSubscriptionToken;
 
         public JobScheduler(INMUserPreferencesService userPreferencesService, INMAlertService alertService, IMvxMessenger messenger, INMDeviceInfoService deviceInfoService) : base(userPreferencesService, alertService, deviceInfoService)
         {
@@ -48,7 +49,7 @@ namespace Solrevel.Droid
             _jobDispatcher = JobDispatchHelpers.CreatJobDispatcher(Context);
             ScheduleSyncDataJob();
 
-            _messenger.Subscribe<NMAppWillEnterForegroundMessage>(OnAppWillEnterForegroundMessage);
+            _appWillEnterForegroundSubscriptionToken = _messenger.Subscribe<NMAppWillEnterForegroundMessage>(OnAppWillEnterForegroundMessage);
         }
 
         private void ScheduleSyncDataJob()
@@ -66,6 +67,7 @@ namespace Solrevel.Droid
             var schedulingResult = _jobDispatcher.Schedule(job);
             if(schedulingResult == 0)
             {
+                _hasSchedulingFailed = false;
                 Mvx.TaggedTrace(LogTag, "Successfully scheduled SyncDataJob for background execution");
             }
             else

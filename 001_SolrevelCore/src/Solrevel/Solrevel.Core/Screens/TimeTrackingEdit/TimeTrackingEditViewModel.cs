@@ -278,7 +278,7 @@ namespace Solrevel.Core
 
         SetAbsenceTimeRequestFURLE GetAbsenceTimeRequestForCurrentState()
         {
-            if(!String.IsNullOrEmpty(CurrentAbsenceTypeDescription))
+            if(!String.IsNullOrEmpty(CurrentAbsenceTypeDescription) && GetAbsenceTypeForDescription(CurrentAbsenceTypeDescription) != null)
             {
                 int absenceType = GetAbsenceTypeForDescription(CurrentAbsenceTypeDescription).AbsenceId;
                 return new SetAbsenceTimeRequestFURLE(Order, absenceType, AbsenceTime.TotalHours, AbsenceComment);

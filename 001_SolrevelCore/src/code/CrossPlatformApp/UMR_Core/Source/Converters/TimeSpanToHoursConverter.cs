@@ -16,7 +16,7 @@ namespace Solrevel.Core
 			double hours;
 			if (double.TryParse(value, NumberStyles.Float, culture, out hours))
 			{
-				var timeSpanTotalMinutes = (int)(hours * 60);
+				var timeSpanTotalMinutes = (int)Math.Round(hours * 60);
 				return new TimeSpan(timeSpanTotalMinutes / 60, timeSpanTotalMinutes % 60, 0);
 			}
 			else
