@@ -19,19 +19,19 @@ namespace QuasaDex.Security.Core.SecureStorage
 
 		public bool GetBool (string key, bool defaultValue)
 		{
-			var started = GetString (key);
+			var stringValue = GetString (key);
 
 			bool parsedValue;
-			return (started != null) && bool.TryParse (started, out parsedValue)
+			return (stringValue != null) && bool.TryParse (stringValue, out parsedValue)
 				? parsedValue : defaultValue;
 		}
 
 		public int GetInt (string key, int defaultValue = default(int))
 		{
-			var started = GetString (key);
+			var stringValue = GetString (key);
 
 			int parsedValue;
-			return (started != null) && int.TryParse (started, out parsedValue)
+			return (stringValue != null) && int.TryParse (stringValue, out parsedValue)
 				? parsedValue : defaultValue;
 		}
 
