@@ -68,7 +68,7 @@ namespace QuasaDex.Misc.Core.TimeOfDay
 			}
 			set
 			{
-				if (value >= 0 && value < 60)
+				if (value >= 0 && value < MinutesPerHour)
 				{
 					_minutes = value;
 				}
@@ -91,7 +91,7 @@ namespace QuasaDex.Misc.Core.TimeOfDay
 			}
 			set
 			{
-				if (value >= 0 && value < 60)
+				if (value >= 0 && value < SecondsPerMinute)
 				{
 					_seconds = value;
 				}
