@@ -40,11 +40,11 @@ namespace QuasaDex.Network.Droid.Reachability
         public static bool IsConnected(Context context)
         {
             var connectivityManager = (ConnectivityManager)context.GetSystemService(Context.ConnectivityService);
-            var mobileInfo = connectivityManager.GetNetworkInfo(ConnectivityType.Wifi);
-            var networkInfo = connectivityManager.GetNetworkInfo(ConnectivityType.Mobile);
+            var wifiInfo = connectivityManager.GetNetworkInfo(ConnectivityType.Wifi);
+            var mobileInfo = connectivityManager.GetNetworkInfo(ConnectivityType.Mobile);
 
-            return (mobileInfo != null && mobileInfo.IsAvailable && mobileInfo.IsConnected) ||
-                   (networkInfo != null && networkInfo.IsAvailable && networkInfo.IsConnected);
+            return (wifiInfo != null && wifiInfo.IsAvailable && wifiInfo.IsConnected) ||
+                   (mobileInfo != null && mobileInfo.IsAvailable && mobileInfo.IsConnected);
         }
 
         //---------------------------------------------------------------------------------------------
@@ -54,14 +54,14 @@ namespace QuasaDex.Network.Droid.Reachability
             NMConnectedNetworkType connectedNetworkType = NMConnectedNetworkType.Unknown;
 
             var connectivityManager = (ConnectivityManager)context.GetSystemService(Context.ConnectivityService);
-            var mobileInfo = connectivityManager.GetNetworkInfo(ConnectivityType.Wifi);
-            var networkInfo = connectivityManager.GetNetworkInfo(ConnectivityType.Mobile);
+            var wifiInfo = connectivityManager.GetNetworkInfo(ConnectivityType.Wifi);
+            var mobileInfo = connectivityManager.GetNetworkInfo(ConnectivityType.Mobile);
 
-            if ((mobileInfo != null && mobileInfo.IsAvailable && mobileInfo.IsConnected))
+            if ((wifiInfo != null && wifiInfo.IsAvailable && wifiInfo.IsConnected))
             {
                 connectedNetworkType = NMConnectedNetworkType.WiFi;
             }
-            else if((networkInfo != null && networkInfo.IsAvailable && networkInfo.IsConnected))
+            else if((mobileInfo != null && mobileInfo.IsAvailable && mobileInfo.IsConnected))
             {
                 connectedNetworkType = NMConnectedNetworkType.LTE;
             }
