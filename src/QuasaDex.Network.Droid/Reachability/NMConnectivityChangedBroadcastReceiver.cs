@@ -18,7 +18,7 @@ namespace QuasaDex.Network.Droid.Reachability
     {
         public override void OnReceive(Context context, Intent intent)
         {
-            if ((int)Android.OS.Build.VERSION.SdkInt >= 21)
+            if (Android.OS.Build.VERSION.SdkInt >= Android.OS.BuildVersionCodes.Lollipop)
             {
                 return;
             }

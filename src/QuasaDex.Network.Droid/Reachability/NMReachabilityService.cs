@@ -68,7 +68,7 @@ namespace QuasaDex.Network.Droid.Reachability
 
         private void InitializeConnectivityState(Context context)
         {
-            if ((int)Android.OS.Build.VERSION.SdkInt < 21)
+            if (Android.OS.Build.VERSION.SdkInt < BuildVersionCodes.Lollipop)
             {
                 IsConnected = NMConnectivityChangedBroadcastReceiver.IsConnected(context);
                 ConnectedNetworkType = NMConnectivityChangedBroadcastReceiver.GetConnectedNetworkType(context);
@@ -79,7 +79,7 @@ namespace QuasaDex.Network.Droid.Reachability
 
         void RegisterForNetworkCallbacks(Context context)
         {
-            if ((int)Android.OS.Build.VERSION.SdkInt < 21)
+            if (Android.OS.Build.VERSION.SdkInt < BuildVersionCodes.Lollipop)
             {
                 return;
             }
