@@ -39,10 +39,9 @@ namespace QuasaDex.Data.Core.Caching
 
         public string PutObject(string key, string originalFilePath)
         {
-            var filePath = originalFilePath;
             var targetPath = UrlToDocumentsRelativePath(GetFileUrlForKey(key));
 
-            if (_fileStore.TryMove(filePath, targetPath, true))
+            if (_fileStore.TryMove(originalFilePath, targetPath, true))
             {
                 return targetPath;
             }
@@ -192,8 +191,7 @@ namespace QuasaDex.Data.Core.Caching
 
         private long UnixTimestampFromDateTime(DateTime date)
         {
-            long unixTimestamp = (date.Ticks - new DateTime(1970, 1, 1).Ticks) / TimeSpan.TicksPerSecond;
-            return unixTimestamp;
+            return (date.Ticks - new DateTime(1970, 1, 1).Ticks) / TimeSpan.TicksPerSecond;
         }
 
         public Task ClearAsync()
