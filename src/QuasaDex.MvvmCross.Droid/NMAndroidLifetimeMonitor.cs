@@ -79,7 +79,7 @@ namespace QuasaDex.MvvmCross.Droid
 				}
 				else if (_numberOfStartedActivities == 0)
 				{
-					NotifyWillEnterForegroundBackground();
+					NotifyWillEnterForeground();
 				}
 			}
 
@@ -148,7 +148,7 @@ namespace QuasaDex.MvvmCross.Droid
 			messenger.Publish(new NMAppFinishedLaunchingMessage(this));
 		}
 
-		private void NotifyWillEnterForegroundBackground()
+		private void NotifyWillEnterForeground()
 		{
 			IMvxMessenger messenger = Mvx.Resolve<IMvxMessenger>();
 			messenger.Publish(new NMAppWillEnterForegroundMessage(this));
