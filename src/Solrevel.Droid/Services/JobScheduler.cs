@@ -65,7 +65,7 @@ namespace Solrevel.Droid
                         .Build();
             
             var schedulingResult = _jobDispatcher.Schedule(job);
-            if(schedulingResult == 0)
+            if(schedulingResult == FirebaseJobDispatcher.ScheduleResultSuccess)
             {
                 _hasSchedulingFailed = false;
                 Mvx.TaggedTrace(LogTag, "Successfully scheduled SyncDataJob for background execution");

@@ -36,7 +36,7 @@ namespace Solrevel.Droid
 
                 var input = alertDialog.FindViewById<EditText>(Resource.Id.edittext);
 
-                if ((int)Build.VERSION.SdkInt <= 19)
+                if (Build.VERSION.SdkInt <= BuildVersionCodes.Kitkat)
                 {
                     IntPtr cursorDrawable = JNIEnv.GetFieldID(JNIEnv.FindClass(typeof(TextView)), "mCursorDrawableRes", "I");
                     JNIEnv.SetField(input.Handle, cursorDrawable, 0);  //pass int 0 to clear cursor color
