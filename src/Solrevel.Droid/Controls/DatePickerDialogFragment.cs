@@ -27,8 +27,7 @@ namespace Solrevel.Droid
 
 		public override Dialog OnCreateDialog(Bundle savedState)
 		{
-			var dlg = new TimePickerDialog(_context, Android.App.AlertDialog.ThemeDeviceDefaultLight, _listener, _hour, _minute, true);
-			return dlg;
+			return new TimePickerDialog(_context, Android.App.AlertDialog.ThemeDeviceDefaultLight, _listener, _hour, _minute, true);
 		}
 
 		public bool IsVonPicker

@@ -70,8 +70,7 @@ namespace Solrevel.Droid
                 {
                     if(onConfirm != null)
                     {
-                        var text = input.Text;
-                        onConfirm(text);
+                        onConfirm(input.Text);
                     }
                 });
 
