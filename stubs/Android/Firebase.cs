@@ -94,7 +94,7 @@ namespace Firebase.JobDispatcher
 
     public static class JobDispatchHelpers
     {
-        public static FirebaseJobDispatcher CreatJobDispatcher(Context context) => new FirebaseJobDispatcher();
+        public static FirebaseJobDispatcher CreateJobDispatcher(Context context) => new FirebaseJobDispatcher();
 
         public static Job.Builder SetService<T>(Job.Builder builder, string tag) where T : JobService
         {

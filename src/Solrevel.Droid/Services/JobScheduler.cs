@@ -46,7 +46,7 @@ namespace Solrevel.Droid
 
         public void Initialize()
         {
-            _jobDispatcher = JobDispatchHelpers.CreatJobDispatcher(Context);
+            _jobDispatcher = JobDispatchHelpers.CreateJobDispatcher(Context);
             ScheduleSyncDataJob();
 
             _appWillEnterForegroundSubscriptionToken = _messenger.Subscribe<NMAppWillEnterForegroundMessage>(OnAppWillEnterForegroundMessage);
