@@ -121,28 +121,28 @@ namespace Solrevel.Core
                         AddStampRequestFURLE first;
                         StampRequests.TryGetValue(firstKey, out first);
                         StampRequests.Remove(firstKey);
-                        result = first as IOutboxItem;
+                        result = first;
                     }
                     else if (firstKey == FirstWorkTimeRequestsKey)
                     {
                         SetWorkTimeRequestFURLE first;
                         WorkTimeRequests.TryGetValue(firstKey, out first);
                         WorkTimeRequests.Remove(firstKey);
-                        result = first as IOutboxItem;
+                        result = first;
                     }
                     else if (firstKey == FirstAbsenceTimeRequestsKey)
                     {
                         SetAbsenceTimeRequestFURLE first;
                         AbsenceTimeRequests.TryGetValue(firstKey, out first);
                         AbsenceTimeRequests.Remove(firstKey);
-                        result = first as IOutboxItem;
+                        result = first;
                     }
                     else if (firstKey == FirstDeleteTimeRequestsKey)
                     {
                         DeleteTimeRequestFURLE first;
                         DeleteTimeRequests.TryGetValue(firstKey, out first);
                         DeleteTimeRequests.Remove(firstKey);
-                        result = first as IOutboxItem;
+                        result = first;
                     }
                 }
 
