@@ -16,7 +16,7 @@ namespace Solrevel.Core
     public class BackendService : IBackendService
     {
         public const string AppVersionHeader = "X-App-Version";
-        public const HttpStatusCode IncompatibleAppVersionStatusCode = (HttpStatusCode)426;
+        public const HttpStatusCode IncompatibleAppVersionStatusCode = HttpStatusCode.UpgradeRequired;
 
         private readonly INMHttpClientPool _httpClientPool;
         private readonly IConfigurationService _configurationService;
