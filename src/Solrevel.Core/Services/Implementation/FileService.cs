@@ -86,12 +86,12 @@ namespace Solrevel.Core
             OutboxItems result = null;
             try
             {
-                string ordersResponseString = "";
-                bool gotOrdersResponse = TryReadFile(OutboxItemsFilename, out ordersResponseString);
-                if (gotOrdersResponse)
+                string outboxItemsString = "";
+                bool gotOutboxItems = TryReadFile(OutboxItemsFilename, out outboxItemsString);
+                if (gotOutboxItems)
                 {
                     var serializer = new DataContractSerializer(typeof(OutboxItems));
-                    result = (OutboxItems) serializer.ReadObjectFromString(ordersResponseString);
+                    result = (OutboxItems) serializer.ReadObjectFromString(outboxItemsString);
                 }
             }
             catch (Exception e)
