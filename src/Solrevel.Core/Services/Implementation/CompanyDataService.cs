@@ -82,12 +82,9 @@ namespace Solrevel.Core
                     }
                     catch (IncompatibleAppVersionException e)
                     {
-                        string currentVersion = e.CurrentVersion;
-                        string appVersionFromConfig = e.AppVersion;
-
                         _appVersionCompatibilityService.LockIncompatibleAppVersionAndShowIncompatibleAppVersionViewModel(
-                            currentVersion,
-                            appVersionFromConfig);
+                            e.CurrentVersion,
+                            e.AppVersion);
                     }
                     catch (Exception e)
                     {
