@@ -248,7 +248,7 @@ namespace Solrevel.Core
             {
                 switch (Status)
                 {
-                    case -1:
+                    case RecommendationDayId:
                         return "ic_status_checkmark_grey";
                     case MultipleTimesDayId:
                         return null;
