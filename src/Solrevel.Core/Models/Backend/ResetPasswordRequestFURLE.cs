@@ -14,14 +14,14 @@ namespace Solrevel.Core
 		
 		public FormUrlEncodedContent CreateFormUrlEncodedContent ()
 		{	
-			var formLoginJSON = new Dictionary<string, string>{
+			var formUrlEncodedPairs = new Dictionary<string, string>{
 				{
 					"email",
 					_email
 				}
 			};
 			
-			return new FormUrlEncodedContent (formLoginJSON);
+			return new FormUrlEncodedContent (formUrlEncodedPairs);
 		}
 	}
 }

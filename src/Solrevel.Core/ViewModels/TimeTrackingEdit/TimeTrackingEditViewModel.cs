@@ -280,8 +280,8 @@ namespace Solrevel.Core
         {
             if(!String.IsNullOrEmpty(CurrentAbsenceTypeDescription) && GetAbsenceTypeForDescription(CurrentAbsenceTypeDescription) != null)
             {
-                int absenceType = GetAbsenceTypeForDescription(CurrentAbsenceTypeDescription).AbsenceId;
-                return new SetAbsenceTimeRequestFURLE(Order, absenceType, AbsenceTime.TotalHours, AbsenceComment);
+                int absenceId = GetAbsenceTypeForDescription(CurrentAbsenceTypeDescription).AbsenceId;
+                return new SetAbsenceTimeRequestFURLE(Order, absenceId, AbsenceTime.TotalHours, AbsenceComment);
             }
             return null;
         }
