@@ -312,8 +312,7 @@ namespace Solrevel.Core
 
                 if (selectedDayItem != null)
                 {
-                    DateTime dateTime = selectedDayItem.Day.Date;
-                    SelectItemForDate(dateTime);
+                    SelectItemForDate(selectedDayItem.Day.Date);
                 }
             }
         }

@@ -111,8 +111,7 @@ namespace Solrevel.Core
             }
             set
             {
-                var date = SaveAssign.CreateDateTimeInUTCFromDateString(value, "yyyy'-'MM'-'dd'T'HH':'mm':'ss'.'FFF%K");
-                ServertimeDateTime = date;
+                ServertimeDateTime = SaveAssign.CreateDateTimeInUTCFromDateString(value, "yyyy'-'MM'-'dd'T'HH':'mm':'ss'.'FFF%K");
             }
         }
 
